@@ -1,0 +1,28 @@
+using strange.extensions.command.impl;
+using TabTale.Analytics;
+using TabTale.Services;
+
+namespace TabTale
+{
+    /// <summary>
+    /// Reports a currency loss to analytics, using the injected key both as the resource name and
+    /// as the item, under the "Currency" category.
+    /// </summary>
+    public class CurrencyDecreasingCommand : Command
+    {
+        [Inject]
+        public GameElementData amount { get; set; }
+		
+        [Inject]
+        public AnalyticsService analytics { get; set; }
+
+		public CurrencyDecreasingCommand()
+        {
+        }
+
+        override public void Execute()
+        {
+			analytics.LostResources(amount.key, amount.value, "Currency", amount.key);
+        }
+    }
+}

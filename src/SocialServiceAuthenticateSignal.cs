@@ -1,0 +1,7 @@
+using strange.extensions.signal.impl;
+
+namespace TabTale
+{
+	public class SocialServiceAuthenticateSignal : Signal<bool, string> {}
+
+}

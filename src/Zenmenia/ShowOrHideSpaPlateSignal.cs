@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace TabTale.Zenmenia {
+    public class ShowOrHideSpaPlateSignal : strange.extensions.signal.impl.Signal<bool,AssetCategoryType> {
+
+    }
+}
