@@ -1,6 +1,5 @@
 using strange.extensions.command.impl;
 using TabTale.Analytics;
-using TabTale.Services;
 
 namespace TabTale
 {

@@ -1,6 +1,5 @@
 using strange.extensions.command.impl;
 using TabTale;
-using TabTale.Plugins;
 
 namespace TabTale
 {

@@ -1,5 +1,4 @@
 using strange.extensions.command.impl;
-using TabTale.IPhone;
 
 namespace TabTale
 {

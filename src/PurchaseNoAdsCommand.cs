@@ -1,7 +1,6 @@
 using strange.extensions.command.impl;
 using Testing;
 using TabTale.Publishing;
-using TabTale.Services;
 using UnityEngine;
 
 namespace TabTale

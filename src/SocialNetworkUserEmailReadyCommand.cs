@@ -1,4 +1,3 @@
-using TabTale.BackendProto;
 using UnityEngine;
 using strange.extensions.command.impl;
 using strange.extensions.signal.impl;

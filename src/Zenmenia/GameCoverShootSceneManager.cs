@@ -3,10 +3,8 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using strange.extensions.signal;
 
 using TabTale;
-using strange.extensions.implicitBind;
 using strange.extensions.context.api;
 using strange.extensions.injector.impl;
 using strange.extensions.context.impl;

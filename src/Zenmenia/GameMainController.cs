@@ -49,7 +49,7 @@ namespace TabTale.Zenmenia
 				StartCoroutine(LimitInsterstitialShow());
 			}
 
-			if (gameRecord.GetCharacterRecordData.GetRecordCharacterType() != CharacterType.None) {
+			if (gameRecord.GetCharacterRecordData.GetRecordCharacterType() != GameCharacterTypes.None) {
 				gameData.curRole = gameRecord.GetCharacterRecordData.GetRecordCharacterType();
 			}
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using TabTale;
 using strange.extensions.signal.impl;
-using Zenmenia;
 
 
 namespace TabTale.Zenmenia

@@ -1,6 +1,5 @@
 using UnityEngine;
 using TabTale;
-using Zenmenia;
 
 namespace TabTale.Zenmenia
 {

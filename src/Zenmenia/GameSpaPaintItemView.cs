@@ -53,7 +53,7 @@ namespace TabTale.Zenmenia
         public GameMakeupController makeupController { get; set; }
 
         [Inject]
-        public TallenorMakeupPaintKit makeupPaintKit { get; set; }
+        public CocoMakeupPaintKit makeupPaintKit { get; set; }
 
         [Inject]
         public GameData gameData { get; set; }
@@ -426,7 +426,7 @@ namespace TabTale.Zenmenia
             makeupPaintKit.IsEraseMode = true;
 
             float mBrushSize = 32;
-            TallenorMakeupPattern.FillMode mPatternFillMode = TallenorMakeupPattern.FillMode.BrushArea;
+            CocoMakeupPattern.FillMode mPatternFillMode = CocoMakeupPattern.FillMode.BrushArea;
 
             switch (targetCategoryType)
             {
@@ -440,30 +440,30 @@ namespace TabTale.Zenmenia
 
                 case AssetCategoryType.Spa_Pouch:
                     makeupPaintKit.SetCurrentCanvasLayer((int)MakeupCanvasLayer.Omber);
-                    mPatternFillMode = TallenorMakeupPattern.FillMode.CanvasArea;
+                    mPatternFillMode = CocoMakeupPattern.FillMode.CanvasArea;
                     break;
 
                 case AssetCategoryType.Spa_Concealer:
                     makeupPaintKit.SetCurrentCanvasLayer((int)MakeupCanvasLayer.ConcealerMask);
-                    mPatternFillMode = TallenorMakeupPattern.FillMode.CanvasArea;
+                    mPatternFillMode = CocoMakeupPattern.FillMode.CanvasArea;
                     mBrushSize = 64;
                     break;
 
                 case AssetCategoryType.Spa_Cleanser:
                     makeupPaintKit.SetCurrentCanvasLayer((int)MakeupCanvasLayer.CheekRouge);
-                    mPatternFillMode = TallenorMakeupPattern.FillMode.CanvasArea;
+                    mPatternFillMode = CocoMakeupPattern.FillMode.CanvasArea;
                     mBrushSize = Screen.width * 2;
                     break;
 
                 case AssetCategoryType.Spa_Mask:
                     makeupPaintKit.SetCurrentCanvasLayer((int)MakeupCanvasLayer.EyeRingLeft);
-                    mPatternFillMode = TallenorMakeupPattern.FillMode.CanvasArea;
+                    mPatternFillMode = CocoMakeupPattern.FillMode.CanvasArea;
                     mBrushSize = Screen.width * 2;
                     break;
             }
-            makeupPaintKit.CurrentBrush = new TallenorMakeupBrush(brushMask);
-            makeupPaintKit.CurrentPaintMask = new TallenorMakeupMask(canvasMask);
-            makeupPaintKit.CurrentPattern = new TallenorMakeupPattern(canvasMask, mPatternFillMode);
+            makeupPaintKit.CurrentBrush = new CocoMakeupBrush(brushMask);
+            makeupPaintKit.CurrentPaintMask = new CocoMakeupMask(canvasMask);
+            makeupPaintKit.CurrentPattern = new CocoMakeupPattern(canvasMask, mPatternFillMode);
             makeupPaintKit.CurrentBrush.Size = mBrushSize;
         }
 
@@ -482,10 +482,10 @@ namespace TabTale.Zenmenia
                     break;
             }
             makeupController.MakeupKit.IsEraseMode = false;
-            makeupController.MakeupKit.CurrentBrush = new TallenorMakeupBrush(brushMask);
+            makeupController.MakeupKit.CurrentBrush = new CocoMakeupBrush(brushMask);
             makeupController.MakeupKit.CurrentBrush.Size = (brushMask.width + 1) / 2;
-            makeupController.MakeupKit.CurrentPaintMask = new TallenorMakeupMask(canvasMask);
-            makeupController.MakeupKit.CurrentPattern = new TallenorMakeupPattern(canvasMask, TallenorMakeupPattern.FillMode.CanvasArea);
+            makeupController.MakeupKit.CurrentPaintMask = new CocoMakeupMask(canvasMask);
+            makeupController.MakeupKit.CurrentPattern = new CocoMakeupPattern(canvasMask, CocoMakeupPattern.FillMode.CanvasArea);
         }
 
         #endregion 初始化画的工具的参数

@@ -1,0 +1,11 @@
+namespace TabTale.Analytics
+{
+	public enum AnalyticsEventType
+	{
+		Other,
+		MoneyPurchase,
+		GainedResources,
+		LostResources,
+		Progress
+	}
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace TabTale.Analytics
+{
+	public interface IAnalyticsProvider
+	{
+		void Init();
+		void LogEvent(string eventName, Dictionary<string, object> eventParams);
+		void LogEvent(AnalyticsEventType eventType, string eventName, Dictionary<string, object> eventParams);
+	}
+}

@@ -1,0 +1,9 @@
+namespace TabTale
+{
+	public enum AssetType
+	{
+		Texture,
+		AssetBundle,
+		Text
+	}
+}

@@ -1,0 +1,9 @@
+namespace TabTale
+{
+	public enum BillerInitState
+	{
+		Success,
+		Success_With_Errors,
+		Failed
+	}
+}

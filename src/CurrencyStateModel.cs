@@ -1,0 +1,6 @@
+namespace TabTale
+{
+	public class CurrencyStateModel
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace Testing
+{
+	public class FakeIAP
+	{
+		public bool noAdsIap;
+	}
+}

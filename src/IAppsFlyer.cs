@@ -1,0 +1,7 @@
+namespace TabTale
+{
+	public interface IAppsFlyer
+	{
+		void ReportPurchase(string price, string currency);
+	}
+}

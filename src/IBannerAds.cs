@@ -1,0 +1,8 @@
+namespace TabTale.Publishing
+{
+	public interface IBannerAds
+	{
+		void Show();
+		void Hide();
+	}
+}

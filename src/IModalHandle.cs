@@ -1,0 +1,9 @@
+namespace TabTale
+{
+	public interface IModalHandle
+	{
+		string Name { get; }
+		bool IsOpen { get; }
+		void Open();
+	}
+}

@@ -1,0 +1,10 @@
+using System.Collections;
+using UnityEngine;
+
+namespace TabTale
+{
+	public interface IRoutineRunner
+	{
+		Coroutine StartCoroutine(IEnumerator routine);
+	}
+}

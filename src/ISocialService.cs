@@ -1,0 +1,8 @@
+namespace TabTale
+{
+	public interface ISocialService
+	{
+		void ShowAchievements();
+		void ShowLeaderboard();
+	}
+}

@@ -1,0 +1,7 @@
+namespace TabTale
+{
+	public class InAppPurchasableItem
+	{
+		public string id;
+	}
+}

@@ -1,0 +1,24 @@
+namespace TabTale
+{
+	public class SettingsStateModel
+	{
+		bool vibrationOn = true;
+
+		public bool NoAds { get; private set; }
+
+		public void SetNoAds()
+		{
+			NoAds = true;
+		}
+
+		public bool VibrationOn()
+		{
+			return vibrationOn;
+		}
+
+		public void SetVibration(bool on)
+		{
+			vibrationOn = on;
+		}
+	}
+}

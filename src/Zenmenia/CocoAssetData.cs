@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace TabTale.Zenmenia
+{
+	public class CocoAssetData
+	{
+		public string id;
+		public AssetCategoryType categoryType;
+		public SkinnedMeshRenderer[] targetSMRs;
+	}
+}

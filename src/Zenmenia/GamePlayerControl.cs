@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace TabTale.Zenmenia
+{
+	// Marks the fashion-show model; the scene manager drives her walk and animations.
+	public class GamePlayerControl : MonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,8 @@
+namespace TabTale.Zenmenia
+{
+	public enum SoundLayer
+	{
+		Main,
+		Music
+	}
+}

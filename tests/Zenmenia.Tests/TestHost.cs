@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using strange.extensions.context.impl;
+using TabTale;
+using UnityEngine;
+
+namespace Zenmenia.Tests
+{
+	/// <summary>A fresh world: the engine reset, the root object with GameRoot (its context started), the log captured.</summary>
+	public sealed class TestHost : IDisposable
+	{
+		readonly TextWriter console = Console.Out;
+		readonly StringWriter log = new StringWriter();
+		public readonly GameObject root;
+		public readonly MVCSContext context;
+
+		public TestHost()
+		{
+			EngineHost.Reset();
+			Console.SetOut(log);
+			root = new GameObject("GameRoot");
+			context = (MVCSContext)root.AddComponent<GameRoot>().context;
+		}
+
+		public string Log { get { return log.ToString(); } }
+
+		public T Get<T>()
+		{
+			return context.injectionBinder.GetInstance<T>();
+		}
+
+		public void Step(int frames, float dt = 0.1f)
+		{
+			for (int i = 0; i < frames; i++)
+				EngineHost.Step(dt);
+		}
+
+		public void Dispose()
+		{
+			Console.SetOut(console);
+		}
+	}
+}
