@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using strange.extensions.context.api;
 using strange.extensions.signal.impl;
-using strange.extensions.signal.impl;
 using TabTale;
 using UnityEngine;
 
