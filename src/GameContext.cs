@@ -1,9 +1,11 @@
 using System;
+using System.IO;
 using Platform;
 using strange.extensions.context.impl;
 using strange.extensions.signal.impl;
 using TabTale.Analytics;
 using TabTale.Publishing;
+using TabTale.Zenmenia;
 using UnityEngine;
 
 namespace TabTale
@@ -25,6 +27,18 @@ namespace TabTale
 		{
 			injectionBinder.GetInstance<BillingServiceEvents>();
 			injectionBinder.GetInstance<InitDoneSignal>().Dispatch();
+			addRootView<BackButtonService>();
+			addRootView<GameGestureView>();
+			addRootView<GamePopupView>();
+			addRootView<GameMainController>();
+			addRootView<GamePluginManager>();
+			addRootView<GamePlayerDressController>();
+			addRootView<GameMakeupController>();
+		}
+
+		void addRootView<T>() where T : Component
+		{
+			injectionBinder.Bind<T>().ToValue(contextView.AddComponent<T>());
 		}
 
 		void mapFrameworkBindings()
@@ -70,6 +84,26 @@ namespace TabTale
 		/// </summary>
 		void mapGameBindings()
 		{
+			string config = Path.Combine(Application.streamingAssetsPath, "Config");
+			injectionBinder.GetInstance<ItemConfigModel>().Load(Path.Combine(config, "items.json"));
+			injectionBinder.GetInstance<IAPConfigModel>().Load(Path.Combine(config, "iaps.json"));
+
+			injectionBinder.Bind<GameData>().ToSingleton();
+			injectionBinder.Bind<GameRecordStateModel>().ToSingleton();
+			injectionBinder.Bind<SoundManager>().ToSingleton();
+			injectionBinder.Bind<NetworkCheck>().ToSingleton();
+			injectionBinder.Bind<StoreManager>().ToSingleton();
+			injectionBinder.Bind<ModelSyncService>().ToSingleton();
+			injectionBinder.Bind<CocoMakeupPaintKit>();
+			injectionBinder.Bind<MakeupStepData>();
+			injectionBinder.Bind<CocoUICategoryData>();
+
+			commandBinder.Bind<CreateUICategorySignal>().To<CreateUICategoryCommand>();
+			commandBinder.Bind<UICategoryButtonSelectByNameSignal>().To<UICategorySelectByNameCommand>();
+			commandBinder.Bind<GameSpaSetupSignal>().To<GameSpaSetupCommand>();
+			commandBinder.Bind<GameDesignFaceliftSignal>().To<GameDesignFaceliftCommand>();
+			commandBinder.Bind<GameDesignSkinColorByTextureSignal>().To<GameDesignSkinColorCommand>();
+			commandBinder.Bind<RequestDressCodesSignal>().To<RequestDressCodesCommand>();
 		}
 
 		/// <summary>

@@ -28,3 +28,12 @@ public class PinchGesture : ContinuousGesture
 }
 
 public class SwipeGesture : Gesture {}
+
+/// <summary>The recognizers' delivery: a gesture goes out as the message On + its kind (OnTap, OnDrag, ...).</summary>
+public static class FingerGestures
+{
+	public static void Deliver(Gesture gesture)
+	{
+		EngineHost.SendMessageToAll("On" + gesture.GetType().Name.Replace("Gesture", ""), gesture);
+	}
+}

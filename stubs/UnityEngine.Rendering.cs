@@ -193,8 +193,11 @@ namespace UnityEngine
 	public class SkinnedMeshRenderer : Renderer
 	{
 		public Mesh sharedMesh;
+		readonly Dictionary<int, float> blendShapeWeights = new Dictionary<int, float>();
 
 		public void BakeMesh(Mesh mesh) {}
+		public void SetBlendShapeWeight(int index, float value) { blendShapeWeights[index] = value; }
+		public float GetBlendShapeWeight(int index) { float v; return blendShapeWeights.TryGetValue(index, out v) ? v : 0; }
 	}
 
 	public class Material : Object

@@ -119,7 +119,7 @@ namespace TabTale.Zenmenia
 					bool purchased = hasFullVersion || billingService.IsPurchased(aId);
 					if(purchased)
 					{
-						purchasedItemSignal.Dispatch(itemConfigModel.GetItem(fullVersionProductId));						
+						purchasedItemSignal.Dispatch(itemConfigModel.GetItem(aId));						
 						inventoryStateModel.SetQuantity(aId, 1);
 					}					
 				}	

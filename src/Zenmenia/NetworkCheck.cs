@@ -7,11 +7,9 @@ namespace TabTale.Zenmenia
 		[Inject]
 		public IModalityManager modalityManager { get; set; }
 
-		public bool isConnected = true;
-
 		public bool HasInternetConnection()
 		{
-			return isConnected;
+			return Application.internetReachability != NetworkReachability.NotReachable;
 		}
 
 		public void ShowNoConnectionPopup()

@@ -30,10 +30,11 @@ namespace Zenmenia.Tests
 		public void F7_CurrencyChangesAreReported()
 		{
 			using var host = new TestHost();
+			var sink = (PlatformAnalytics)host.Get<IAnalyticsService>();
+			sink.Events.Clear();
 			host.Get<CurrencyIncreasingSignal>().Dispatch(new GameElementData("coins", "currency", 30));
 			host.Get<CurrencyDecreasingSignal>().Dispatch(new GameElementData("gems", "currency", 5));
 
-			var sink = (PlatformAnalytics)host.Get<IAnalyticsService>();
 			Assert.Equal(new[] { "GainedResources GainedResources coins,30,Currency,coins", "LostResources LostRsources gems,5,Currency,gems" }, sink.Events.Select(Describe));
 		}
 
@@ -43,6 +44,7 @@ namespace Zenmenia.Tests
 			using var host = new TestHost();
 			var analytics = host.Get<AnalyticsService>();
 			var sink = (PlatformAnalytics)host.Get<IAnalyticsService>();
+			sink.Events.Clear();
 			var late = new LateProvider { first = sink };
 			analytics.RegisterProvider(late);
 

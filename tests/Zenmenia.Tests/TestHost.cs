@@ -14,9 +14,11 @@ namespace Zenmenia.Tests
 		public readonly GameObject root;
 		public readonly MVCSContext context;
 
-		public TestHost()
+		public TestHost(Action setup = null, string dataPath = null)
 		{
 			EngineHost.Reset();
+			Application.persistentDataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "zenmenia-tests", Guid.NewGuid().ToString("N"));
+			setup?.Invoke();
 			Console.SetOut(log);
 			root = new GameObject("GameRoot");
 			context = (MVCSContext)root.AddComponent<GameRoot>().context;
