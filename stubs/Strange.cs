@@ -73,6 +73,8 @@ namespace strange.extensions.injector.impl
 			bindings[(b.key, n)] = b;
 		}
 
+		internal void Restore(InjectionBinding b) { bindings[(b.key, b.name)] = b; }
+
 		public void Unbind<T>(object name = null) { bindings.Remove((typeof(T), name)); }
 		public void Unbind(Type t, object name = null) { bindings.Remove((t, name)); }
 
@@ -228,7 +230,7 @@ namespace strange.extensions.command.impl
 					{
 						injectionBinder.Unbind(types[i]);
 						if (saved[i] != null)
-							injectionBinder.Bind(types[i]).ToValue(saved[i].value);
+							injectionBinder.Restore(saved[i]);
 					}
 				}
 			}
