@@ -34,6 +34,9 @@ namespace UnityEngine
 		string state = "";
 		float length;
 
+		/// <summary>For the host: each state entered, in order.</summary>
+		public List<string> statesEntered { get; } = new List<string>();
+
 		public RuntimeAnimatorController runtimeAnimatorController
 		{
 			get { return controller; }
@@ -59,6 +62,8 @@ namespace UnityEngine
 			var s = table.FirstOrDefault(e => e.parameter != null && Value(e.parameter) == e.value);
 			if (s.state == null && table.Count > 0)
 				s = table[0];
+			if ((s.state ?? "") != state)
+				statesEntered.Add(s.state ?? "");
 			state = s.state ?? "";
 			length = s.length;
 		}
@@ -107,6 +112,7 @@ namespace UnityEngine
 
 		public void Stop() { playing = null; }
 		public bool isPlaying { get { return playing != null && Time.time < until; } }
+		public bool IsPlaying(string name) { return isPlaying && playing.name == name; }
 	}
 
 	public class ParticleSystem : Component

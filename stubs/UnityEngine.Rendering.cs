@@ -218,6 +218,7 @@ namespace UnityEngine
 		public void SetColor(string name, Color value) { properties[name] = value; }
 		public void SetTexture(string name, Texture value) { properties[name] = value; }
 		public Texture GetTexture(string name) { object v; return properties.TryGetValue(name, out v) ? v as Texture : null; }
+		public Color GetColor(string name) { object v; return properties.TryGetValue(name, out v) ? (Color)v : default(Color); }
 	}
 
 	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }

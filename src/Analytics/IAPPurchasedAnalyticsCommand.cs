@@ -38,7 +38,7 @@ namespace TabTale.Analytics
             // name records which screen the purchase came from.
             analytics.MoneyPurchase(billingService.GetISOCurrencySymbol(productId), DecimalToInt(billingService.GetPriceInLocalCurrency(productId)), purchasedItem.category, purchasedItem.name, modalityManager.ModalName);
 
-            appsFlyer.ReportPurchase(billingService.GetPriceInLocalCurrency(purchasedItem.id).ToString(), billingService.GetISOCurrencySymbol(purchasedItem.id));
+            appsFlyer.ReportPurchase(billingService.GetPriceInLocalCurrency(productId).ToString(), billingService.GetISOCurrencySymbol(productId));
 		}
 
         /// <summary>

@@ -5,9 +5,9 @@ using UnityEngine;
 namespace TabTale.Zenmenia
 {
 	/// <summary>
-	/// Loads the scene of bulidSceneId. The load is followed on the routine runner (it outlives this
-	/// scene): once the new scene is in and no GameDelayLoadLevelSignal(true) is pending,
-	/// GameLoadLevelFinishedSignal goes out.
+	/// Loads the scene of bulidSceneId; a scene left for the map is counted for rate-us. The load is
+	/// followed on the routine runner (it outlives this scene): once the new scene is in and no
+	/// GameDelayLoadLevelSignal(true) is pending, GameLoadLevelFinishedSignal goes out.
 	/// </summary>
 	public class GameLoadLevelModelView : GameView
 	{
@@ -31,7 +31,10 @@ namespace TabTale.Zenmenia
 		public void LoadLevel()
 		{
 			if (bulidSceneId == GameSceneId.Map)
+			{
 				pluginManager.SceneBackToMapFlurry(gameData.currentSceneId);
+				gameData.RateusSceneList.Add(gameData.currentSceneId);
+			}
 			gameData.lastSceneId = gameData.currentSceneId;
 			gameData.currentSceneId = bulidSceneId;
 			routineRunner.StartCoroutine(Load(gameData.GetSceneName(bulidSceneId)));

@@ -321,7 +321,7 @@ namespace TabTale.Zenmenia
                     yield return new WaitForEndOfFrame();
                 }
             }
-            else
+            else if (!dicAssetBundleRefs.ContainsKey(keyName))
             {
                 listDownloadTask.Add(keyName);
                 listDownloadId.Add(pId);
