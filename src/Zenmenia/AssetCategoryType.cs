@@ -1,0 +1,35 @@
+namespace TabTale.Zenmenia
+{
+	public enum AssetCategoryType
+	{
+		None,
+		Dressup_Dress,
+		Dressup_Tops,
+		Dressup_Bottoms,
+		Dressup_Hair,
+		Dressup_Shoes,
+		Dressup_Earring,
+		Dressup_Glasses,
+		Dressup_Necklace,
+		Dressup_Gloves,
+		Dressup_Socks,
+		Makeup_Eyebrow,
+		Makeup_EyeShadow,
+		Makeup_Lipstick,
+		Makeup_Lipgloss,
+		Makeup_Eyelash,
+		Makeup_Eyeline,
+		Makeup_Eyecolor,
+		Makeup_Cheek,
+		Makeup_Painting,
+		Spa_Cleanser,
+		Spa_Mask,
+		Spa_Pimple,
+		Spa_PimpleSwab,
+		Spa_Nosestrip,
+		Spa_Steam,
+		Spa_Pouch,
+		Spa_Concealer,
+		Spa_Perfume
+	}
+}

@@ -1,0 +1,9 @@
+namespace TabTale.Zenmenia
+{
+	public enum CoverIndex
+	{
+		Visionplay_ID,
+		Ella_ID,
+		CocoBook_ID
+	}
+}

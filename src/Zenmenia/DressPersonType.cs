@@ -1,0 +1,7 @@
+namespace TabTale.Zenmenia
+{
+	public enum DressPersonType
+	{
+		coco
+	}
+}

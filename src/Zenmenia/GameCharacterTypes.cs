@@ -1,0 +1,11 @@
+namespace TabTale.Zenmenia
+{
+	public enum GameCharacterTypes
+	{
+		None,
+		Ada,
+		Bella,
+		Kelly,
+		Regina
+	}
+}

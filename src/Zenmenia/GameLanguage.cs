@@ -1,0 +1,12 @@
+namespace TabTale.Zenmenia
+{
+	public enum GameLanguage
+	{
+		English,
+		ChineseSimplified,
+		ChineseTraditional,
+		Japanese,
+		Korean,
+		Russia
+	}
+}

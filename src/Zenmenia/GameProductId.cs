@@ -1,0 +1,13 @@
+namespace TabTale.Zenmenia
+{
+	public enum GameProductId
+	{
+		FullVersion,
+		NoAds,
+		DressupItem,
+		HauteCouture,
+		FashionShow,
+		Photo,
+		Spa
+	}
+}

@@ -1,0 +1,11 @@
+namespace TabTale.Zenmenia
+{
+	public enum MakeupCanvasLayer
+	{
+		MainMask,
+		Omber,
+		ConcealerMask,
+		CheekRouge,
+		EyeRingLeft
+	}
+}

@@ -1,0 +1,10 @@
+namespace TabTale.Zenmenia
+{
+	public enum MakeupStepType
+	{
+		FacePainting,
+		EyeShadow,
+		LipGloss,
+		PimpleSwab
+	}
+}

@@ -1,0 +1,13 @@
+namespace TabTale.Zenmenia
+{
+	public enum MapSceneStatus
+	{
+		None,
+		PlayAnim,
+		Play,
+		ShowRateUs,
+		ShowPhoneMsg,
+		ShowStore,
+		ChangeLevle
+	}
+}

@@ -1,0 +1,11 @@
+namespace TabTale.Zenmenia
+{
+	public enum RoleMegaTypes
+	{
+		Body,
+		Head,
+		Eyecolor,
+		Eyebrow,
+		Eyelash
+	}
+}

@@ -1,0 +1,10 @@
+namespace TabTale.Zenmenia
+{
+	public enum TShowSceneStatus
+	{
+		None,
+		Enter,
+		Show,
+		Finished
+	}
+}
