@@ -106,6 +106,13 @@ namespace Zenmenia.Tests
 			host.Get<GameDesignFaceliftSignal>().Dispatch(GameCharacterTypes.Ada, c);
 			Assert.Equal(0f, head.GetBlendShapeWeight(1));
 
+			GameCharacterController other = host.Get<GamePlayerDressController>().CreateNewCharaterTrans("Stooge_1");
+			foreach (GameCharacterController each in new[] { c, other })
+				each.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController().AddState("idle", 1).AddState("hi", 1, "AnimEvent", 3);
+			host.Get<RequestPlayAnimSignal>().Dispatch("Stooge_0", 3);
+			Assert.True(c.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("hi"));
+			Assert.True(other.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("idle"));
+
 			var makeup = host.Get<GameMakeupController>();
 			host.Get<GameSpaSetupSignal>().Dispatch(c.transform);
 			Assert.Same(head.transform, makeup.MakeupTargetTrans);
