@@ -17,7 +17,7 @@ namespace TabTale
 
 		void OnApplicationPause(bool paused)
 		{
-			((MVCSContext)context).injectionBinder.GetInstance<ApplicationPauseSignal>().Dispatch(paused);
+			context.injectionBinder.GetInstance<ApplicationPauseSignal>().Dispatch(paused);
 		}
 	}
 }

@@ -45,7 +45,6 @@ namespace strange.extensions.injector.impl
 		internal InjectionBinding(InjectionBinder b, Type k) { binder = b; key = k; concrete = k; }
 
 		public InjectionBinding To<T>() { concrete = typeof(T); return this; }
-		public InjectionBinding To(Type t) { concrete = t; return this; }
 		public InjectionBinding ToValue(object v) { value = v; hasValue = true; return this; }
 		public InjectionBinding ToSingleton() { singleton = true; return this; }
 		public InjectionBinding ToName(object n) { binder.Rename(this, n); return this; }
@@ -75,7 +74,6 @@ namespace strange.extensions.injector.impl
 
 		internal void Restore(InjectionBinding b) { bindings[(b.key, b.name)] = b; }
 
-		public void Unbind<T>(object name = null) { bindings.Remove((typeof(T), name)); }
 		public void Unbind(Type t, object name = null) { bindings.Remove((t, name)); }
 
 		public InjectionBinding GetBinding(Type t, object name = null)
@@ -244,23 +242,17 @@ namespace strange.extensions.context.api
 	{
 		CONTEXT_VIEW,
 	}
-
-	public interface IContext
-	{
-		void AddView(object view);
-		void RemoveView(object view);
-	}
 }
 
 namespace strange.extensions.context.impl
 {
 	public class ContextView : UnityEngine.MonoBehaviour
 	{
-		public IContext context { get; set; }
+		public MVCSContext context { get; set; }
 	}
 
 	/// <summary>A context on a ContextView: mapBindings, then postBindings; later views are injected through it.</summary>
-	public class MVCSContext : IContext
+	public class MVCSContext
 	{
 		public static MVCSContext firstContext;
 
@@ -289,8 +281,7 @@ namespace strange.extensions.context.impl
 		protected virtual void mapBindings() {}
 		protected virtual void postBindings() {}
 
-		public virtual void AddView(object view) { injectionBinder.Inject(view); }
-		public virtual void RemoveView(object view) {}
+		public void AddView(object view) { injectionBinder.Inject(view); }
 	}
 }
 
@@ -313,11 +304,6 @@ namespace strange.extensions.mediation.impl
 
 		protected virtual void Start() {}
 
-		protected virtual void OnDestroy()
-		{
-			var c = strange.extensions.context.impl.MVCSContext.firstContext;
-			if (c != null && registeredWithContext)
-				c.RemoveView(this);
-		}
+		protected virtual void OnDestroy() {}
 	}
 }

@@ -39,10 +39,7 @@ namespace UnityEngine
 		/// <summary>The host puts an asset into the bundle at url (a prefab leaves the scene, as with Resources.Register).</summary>
 		public static void Register(string url, string name, Object asset)
 		{
-			GameObject go = asset as GameObject;
-			if (go != null)
-				foreach (Transform t in go.GetComponentsInChildren<Transform>(true))
-					EngineHost.objects.Remove(t.gameObject);
+			Resources.TakeOutOfScene(asset);
 			if (!hosted.ContainsKey(url))
 				hosted[url] = new Dictionary<string, Object>();
 			hosted[url][name] = asset;
@@ -57,7 +54,7 @@ namespace UnityEngine
 		public void Unload(bool unloadAllLoadedObjects) { unloaded = true; }
 	}
 
-	public enum AndroidActivityIndicatorStyle { DontShow = -1, Large = 0, InversedLarge = 1, Small = 2, InversedSmall = 3 }
+	public enum AndroidActivityIndicatorStyle { DontShow = -1, Small = 2 }
 
 	/// <summary>Counts vibrations and keeps the activity indicator's state for the host to read.</summary>
 	public static class Handheld

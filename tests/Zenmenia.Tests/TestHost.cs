@@ -21,7 +21,7 @@ namespace Zenmenia.Tests
 			setup?.Invoke();
 			Console.SetOut(log);
 			root = new GameObject("GameRoot");
-			context = (MVCSContext)root.AddComponent<GameRoot>().context;
+			context = root.AddComponent<GameRoot>().context;
 		}
 
 		public string Log { get { return log.ToString(); } }
