@@ -27,6 +27,7 @@ namespace TabTale
 		{
 			injectionBinder.GetInstance<BillingServiceEvents>();
 			injectionBinder.GetInstance<InitDoneSignal>().Dispatch();
+			injectionBinder.GetInstance<CreateUICategoryItemsSignal>().AddListener(injectionBinder.GetInstance<UICategoryButtonSelectSignal>().Dispatch);
 			addRootView<BackButtonService>();
 			addRootView<GameGestureView>();
 			addRootView<GamePopupView>();

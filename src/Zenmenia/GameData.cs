@@ -1381,7 +1381,7 @@ namespace TabTale.Zenmenia
 				{
 					ran = UnityEngine.Random.Range(0, mDanceOneButtonDatas.Length);
 				}
-				
+				mDanceFontIndex = ran;
 				return mDanceOneButtonDatas[ran];
 			}
 			
@@ -1392,7 +1392,7 @@ namespace TabTale.Zenmenia
 				{
 					ran = UnityEngine.Random.Range(0, mDanceTwoButtonDatas.Length);
 				}
-				
+				mDanceTwoFontIndex = ran;
 				return mDanceTwoButtonDatas[ran];
 			}
 			

@@ -62,7 +62,7 @@ namespace TabTale.Zenmenia
         /// <returns></returns>
         public string ScreenshotPath(string pName)
         {
-            return Application.temporaryCachePath + pName + ".png";
+            return System.IO.Path.Combine(Application.temporaryCachePath, pName + ".png");
         }
 
         #endregion

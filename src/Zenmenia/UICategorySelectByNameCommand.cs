@@ -14,9 +14,6 @@ namespace TabTale.Zenmenia
 		public CreateUICategoryItemsSignal createUICategoryItemsSignal { get; set; }
 
 		[Inject]
-		public UICategoryButtonSelectSignal categoryButtonSelectSignal { get; set; }
-
-		[Inject]
 		public ShowOrHideSpaPlateSignal showOrHideSpaPlateSignal { get; set; }
 
 		public override void Execute()
@@ -28,7 +25,6 @@ namespace TabTale.Zenmenia
 				return;
 			gameData.lastSceneUICategoryData = data;
 			createUICategoryItemsSignal.Dispatch(data);
-			categoryButtonSelectSignal.Dispatch(data);
 			if (data.targetSceneId == GameSceneId.Spa)
 				showOrHideSpaPlateSignal.Dispatch(true, data.assetCategoryTypes[0]);
 		}

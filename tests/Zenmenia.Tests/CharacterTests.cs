@@ -220,8 +220,12 @@ namespace Zenmenia.Tests
 			Assert.Equal(351.81f, main.transform.localEulerAngles.y, 2);
 
 			Func<string, Vector3> at = id => ScreenOf(main.transform.Find(id));
+			Func<string, Material> material = id => main.transform.Find(id).GetComponent<Renderer>().material;
+			Color red = dress.GetTargetColorByColorType(AssetColorType.Color_Red), blue = dress.GetTargetColorByColorType(AssetColorType.Color_Blue);
 			Tap(at("dressup_hair_item_016"));
 			host.Step(12);
+			host.Get<ChangeColorSignal>().Dispatch(red);
+			Assert.Equal(red, material("dressup_hair_item_016").GetColor("_Discolor"));
 			Tap(at("dressup_hair_item_016"));
 			Tap(new Vector3(5, 5));
 			Assert.Equal(new[] { "Dressup_Dress", "Dressup_Hair" }, items);
@@ -230,6 +234,8 @@ namespace Zenmenia.Tests
 			Tap(at("dressup_shoes_item_005"));
 			host.Step(12);
 			Assert.Equal("Dressup_Shoes", items.Last());
+			host.Get<ChangeColorSignal>().Dispatch(blue);
+			Assert.Equal((blue, red), (material("dressup_shoes_item_005").GetColor("_Color"), material("dressup_hair_item_016").GetColor("_Discolor")));
 			Near(new Vector3(-0.18f, 0.56f, 1.25f), cam.localPosition);
 			Near(Vector3.zero, root.localPosition);
 

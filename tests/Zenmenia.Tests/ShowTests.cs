@@ -207,6 +207,13 @@ namespace Zenmenia.Tests
 			Assert.True(show.mCameraEffect.GetComponent<ParticleSystem>().isPlaying);
 			Assert.All(scores, x => Assert.Equal(x.paragraph % 2 == 1, x.score > 0));
 			Assert.Equal(scores.Sum(x => x.score), data.TShowScore);
+			CocoDanceOneButtonClickData one = null;
+			CocoDanceTwoButtonClickData two = null;
+			for (int i = 0; i < 40; i++)
+			{
+				Assert.NotSame(one, one = data.getDanceOneButtonData());
+				Assert.NotSame(two, two = data.getDanceTwoButtonData());
+			}
 			Assert.Contains(events, e => e.name == "Fashion_Show_Pause");
 			PressBack(host);
 			host.Step(2);
@@ -251,8 +258,11 @@ namespace Zenmenia.Tests
 		[Fact]
 		public void G9_CoverShoot_ThreeShotsSavedAsPngCoverPhotos()
 		{
-			using var host = new TestHost(() => Application.temporaryCachePath = Directory.CreateDirectory(Application.persistentDataPath).FullName + "/cache");
+			using var host = new TestHost(() => Application.temporaryCachePath = Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "cache")).FullName);
 			GameCameraPhotoButtonView button = null;
+			GameObject covers = Prefab("UIPrefabs/CoverShoot_SelectCover_Prefab", "Visionplay_ID", "Ella_ID", "CocoBook_ID");
+			foreach (Transform cover in covers.transform)
+				cover.gameObject.AddComponent<GameSelectCoverButtonView>().coverIndex = System.Enum.Parse<CoverIndex>(cover.name);
 			EngineHost.SceneFiller = name => { if (name == "CoverShoot") button = BuildCoverShoot(); };
 			var data = host.Get<GameData>();
 			var modals = host.Get<IModalityManager>();
@@ -270,11 +280,11 @@ namespace Zenmenia.Tests
 				Assert.Equal(("CoverShoot_SelectCover_Prefab", "Tpose"), (modals.ModalName, model.statesEntered.Last().Substring(0, 5)));
 				host.Step(45);
 				Assert.True(model.statesEntered.Count(s => s.StartsWith("Tpose")) >= 2);
-				data.CurSelectCoverIndex = CoverIndex.CocoBook_ID;
-				host.Get<CoverShootSelectCoverSignal>().Dispatch();
-				Assert.Equal(width == 1024 ? "CoverShoot_Tutorial_Prefab" : "CoverShoot_SelectCover_Prefab", modals.ModalName);
-				host.Get<CoverShootSelectCoverSignal>().Dispatch();
-				Object.FindObjectOfType<AppModalView>().Close();
+				var choice = width == 1024 ? CoverIndex.Ella_ID : CoverIndex.CocoBook_ID;
+				Object.FindObjectOfType<AppModalView>().transform.Find(choice.ToString()).GetComponent<GameSelectCoverButtonView>().OnPointerClick(Tap);
+				Assert.Equal((choice, width == 1024 ? "CoverShoot_Tutorial_Prefab" : ""), (data.CurSelectCoverIndex, modals.ModalName));
+				if (width == 1024)
+					Object.FindObjectOfType<AppModalView>().Close();
 
 				button.OnPointerDown(Tap);
 				Assert.Equal(Vector3.one * 1.1f, button.transform.localScale);
@@ -294,7 +304,8 @@ namespace Zenmenia.Tests
 					int w = (png[18] << 8) | png[19], h = (png[22] << 8) | png[23];
 					Assert.Equal((562 * height / 768, height), (w, h));
 					Assert.Equal(((PhotoIndex)shot, path, w), (data.CurSelectPhotoIndex, data.getCurPhotoPath(), data.getCurPhotoSprite().texture.width));
-					Assert.Equal("cover3", button.mPhotoBG.GetComponentInChildren<Image>(true).sprite.name);
+					Assert.Equal("cover" + ((int)choice + 1), button.mPhotoBG.GetComponentInChildren<Image>(true).sprite.name);
+					Assert.StartsWith(Application.temporaryCachePath + Path.DirectorySeparatorChar, path);
 					host.Step(12);
 				}
 				Assert.Equal(new[] { 1, 2 }, resets);
