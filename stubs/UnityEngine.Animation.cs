@@ -121,10 +121,16 @@ namespace UnityEngine
 		public void Play() { isPlaying = true; }
 	}
 
+	public class AudioClip : Object {}
+
+	/// <summary>No audio device: a source keeps its clip and state, and prints each one-shot it plays.</summary>
 	public class AudioSource : Behaviour
 	{
+		public AudioClip clip;
+		public bool loop, mute;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
+		public void PlayOneShot(AudioClip oneShot) { Debug.Log("AudioSource one shot: " + oneShot.name); }
 		public void Stop() { isPlaying = false; }
 	}
 }

@@ -1,4 +1,5 @@
 // Stand-in for the engine's event system (UnityEngine.EventSystems): pointer-over as the host sets it, pointer data, handlers.
+using System;
 
 namespace UnityEngine.EventSystems
 {
@@ -56,7 +57,9 @@ namespace UnityEngine.EventSystems
 
 		public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
 		{
-			T[] handlers = target.GetComponents<T>();
+			if (!target.activeInHierarchy)
+				return false;
+			T[] handlers = Array.FindAll(target.GetComponents<T>(), h => !(h is Behaviour) || ((Behaviour)(object)h).enabled);
 			foreach (T h in handlers)
 				functor(h, eventData);
 			return handlers.Length > 0;

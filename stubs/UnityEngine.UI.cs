@@ -1,5 +1,6 @@
 // Stand-in for the engine's UI (UnityEngine.UI): text, image, button; and UnityEngine's canvas group.
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
@@ -13,11 +14,13 @@ namespace UnityEngine.UI
 		public Sprite sprite;
 	}
 
-	public class Button : MonoBehaviour
+	public class Button : MonoBehaviour, IPointerClickHandler
 	{
 		public class ButtonClickedEvent : UnityEvent {}
 
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+		public void OnPointerClick(PointerEventData eventData) { onClick.Invoke(); }
 	}
 }
 

@@ -1,16 +1,27 @@
+using System;
 using System.Collections.Generic;
+using strange.extensions.context.api;
 using UnityEngine;
+using Random = UnityEngine.Random;
 
 namespace TabTale.Zenmenia
 {
 	/// <summary>
-	/// There is no audio device: a sound plays by being logged, and looping sounds are kept per
-	/// layer until the layer is stopped.
+	/// Plays through one AudioSource per layer on the root object, with clips loaded by name from Resources.
 	/// </summary>
 	public class SoundManager
 	{
-		public readonly HashSet<SoundLayer> mutedLayers = new HashSet<SoundLayer>();
-		public readonly Dictionary<SoundLayer, List<string>> looping = new Dictionary<SoundLayer, List<string>>();
+		[Inject(ContextKeys.CONTEXT_VIEW)]
+		public GameObject contextView { get; set; }
+
+		readonly Dictionary<SoundLayer, AudioSource> sources = new Dictionary<SoundLayer, AudioSource>();
+
+		[PostConstruct]
+		public void PostConstruct()
+		{
+			foreach (SoundLayer layer in Enum.GetValues(typeof(SoundLayer)))
+				sources[layer] = contextView.AddComponent<AudioSource>();
+		}
 
 		public void PlaySound(List<string> sounds, SoundLayer layer, bool loop = false)
 		{
@@ -19,24 +30,28 @@ namespace TabTale.Zenmenia
 			string sound = sounds[Random.Range(0, sounds.Count)];
 			if (string.IsNullOrEmpty(sound))
 				return;
-			Debug.Log("Sound " + layer + (loop ? " loop: " : ": ") + sound);
+			AudioSource source = sources[layer];
+			AudioClip clip = Resources.Load<AudioClip>(sound);
 			if (loop)
 			{
-				if (!looping.ContainsKey(layer))
-					looping[layer] = new List<string>();
-				looping[layer].Add(sound);
+				source.clip = clip;
+				source.loop = true;
+				source.Play();
+			}
+			else
+			{
+				source.PlayOneShot(clip);
 			}
 		}
 
 		public void StopSoundLayer(SoundLayer layer)
 		{
-			Debug.Log("Sound " + layer + " stopped");
-			looping.Remove(layer);
+			sources[layer].Stop();
 		}
 
 		public bool IsLayerMuted(SoundLayer layer)
 		{
-			return mutedLayers.Contains(layer);
+			return sources[layer].mute;
 		}
 	}
 }

@@ -160,7 +160,7 @@ namespace Zenmenia.Tests
 			host.Get<GameDesignCharacterFinishedSignal>().AddListener(() => designed++);
 
 			Assert.True(LoadAndWait(host, GameSceneId.Home));
-			Assert.Contains("Sound Music loop: coco_super_model_rooms", host.Log);
+			Assert.Equal("coco_super_model_rooms", host.Looping(SoundLayer.Music));
 			var main = dress.mCharacterController;
 			var roles = new[] { "Ada", "Bella", "Kelly", "Regina" }.Select(n => dress.GetCharacterControllerByName(n)).ToArray();
 			for (int i = 0; i < 4; i++)

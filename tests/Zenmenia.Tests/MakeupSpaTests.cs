@@ -93,7 +93,7 @@ namespace Zenmenia.Tests
 			var anims = new List<int>();
 			host.Get<ShowOrHideToolTipSignal>().AddListener((t, s) => tips.Add(t + " " + s));
 			host.Get<RequestPlayAnimSignal>().AddListener((n, a) => anims.Add(a));
-			Assert.Contains("coco_super_model_rooms", host.Get<SoundManager>().looping[SoundLayer.Music]);
+			Assert.Equal("coco_super_model_rooms", host.Looping(SoundLayer.Music));
 			Transform character = host.Get<GamePlayerDressController>().mCharacterTrans;
 			GameObject glasses = character.Find("glasses").gameObject;
 			Assert.False(glasses.activeSelf);

@@ -133,7 +133,7 @@ namespace Zenmenia.Tests
 			using var host = Enter();
 			var data = host.Get<GameData>();
 			var dress = host.Get<GamePlayerDressController>();
-			Assert.Contains("Sound Music loop: coco_super_model_map", host.Log);
+			Assert.Equal("coco_super_model_map", host.Looping(SoundLayer.Music));
 			var character = dress.mCurCharacterController;
 			Assert.False(character.gameObject.activeSelf);
 			Assert.True(Anim(GameSceneId.CoverPage).IsPlaying("end"));
@@ -166,7 +166,7 @@ namespace Zenmenia.Tests
 		[Fact]
 		public void G2_TapsLoadABuildingsSceneOrOpenTheStore()
 		{
-			using var host = Played();
+			using var host = Played(h => StoreTests.RegisterStore());
 			var data = host.Get<GameData>();
 			UntilPlay(host);
 			Tap(2);
@@ -178,6 +178,8 @@ namespace Zenmenia.Tests
 
 			Tap(4);
 			Assert.Equal("Store_Prefab", Modal(host));
+			StoreTests.Buy(GameObject.Find("Store_Prefab"), GameProductId.Spa);
+			Assert.Contains("Store: purchase of " + data.GetProductBundleIdentifier(GameProductId.Spa) + " failed", host.Log);
 			Tap(2);
 			Close(host);
 			Assert.True(Button().canUpdateMsg);

@@ -112,12 +112,12 @@ namespace Zenmenia.Tests
 			m.mPauseBtn = Go("Pause");
 			var pause = m.mPauseBtn.AddComponent<GameSwitchCommonIdButtonView>();
 			pause.selfButtonId = GameButtonID.TShow_Pause;
-			m.mPauseBtn.AddComponent<Button>().onClick.AddPersistentListener(pause.OnButtonClick);
+			m.mPauseBtn.AddComponent<Button>().onClick.AddPersistentListener(pause, "OnButtonClick");
 			Flurry(m.mPauseBtn, "Show", "Back");
 			m.mHomeBtn = Go("Home");
 			var home = m.mHomeBtn.AddComponent<GameLoadLevelModelView>();
 			home.bulidSceneId = GameSceneId.Map;
-			m.mHomeBtn.AddComponent<Button>().onClick.AddPersistentListener(home.LoadLevel);
+			m.mHomeBtn.AddComponent<Button>().onClick.AddPersistentListener(home, "LoadLevel");
 			m.mCameraStarAni = Anim("start");
 			m.mCameraPosAni = Enumerable.Range(0, 4).Select(i => Anim("pose" + i)).ToArray();
 			m.mCameraWinAni = Anim("win");
@@ -163,7 +163,7 @@ namespace Zenmenia.Tests
 			Enter(host, GameSceneId.TShow);
 			Transform model = host.Get<GamePlayerDressController>().mCharacterTrans;
 			Vector3 start = new Vector3(0, 0, -0.06f);
-			Assert.Equal(("Model_T_Stage_02_02", "coco_super_model_show", start), (Application.loadedLevelName, host.Get<SoundManager>().looping[SoundLayer.Music].Single(), model.localPosition));
+			Assert.Equal(("Model_T_Stage_02_02", "coco_super_model_show", start), (Application.loadedLevelName, host.Looping(SoundLayer.Music), model.localPosition));
 			host.Step(12);
 			Assert.Equal((Vector3.zero, true), (model.localPosition, main.isDailyFinish));
 			host.Step(5);

@@ -25,8 +25,8 @@ namespace Zenmenia.Tests
 			{
 				var go = new GameObject(product.ToString());
 				go.transform.SetParent(store.transform);
-				go.AddComponent<Button>();
 				var view = go.AddComponent<GameBuyButtonView>();
+				go.AddComponent<Button>().onClick.AddPersistentListener(view, "OnClick");
 				view.targetProductId = product;
 				view.storeType = type;
 				view.tweenScale = true;
@@ -37,12 +37,17 @@ namespace Zenmenia.Tests
 		}
 
 		/// <summary>The full store prefab, opened by GameShowNormalStoreSignal (the map's store tap, the mini store's GoStore).</summary>
-		static TestHost HostWithStore(System.Action setup = null)
+		internal static void RegisterStore()
 		{
-			var host = new TestHost(setup);
 			GameObject prefab = BuildStore("Store_Prefab", StoreType.Normal);
 			Resources.Register("UIPrefabs/Store_Prefab", prefab);
 			prefab.SetActive(true);
+		}
+
+		static TestHost HostWithStore(System.Action setup = null)
+		{
+			var host = new TestHost(setup);
+			RegisterStore();
 			return host;
 		}
 
@@ -70,12 +75,9 @@ namespace Zenmenia.Tests
 			ExecuteEvents.Execute(go, e, ExecuteEvents.pointerClickHandler);
 		}
 
-		/// <summary>A tap on a buy button; its Button's persistent call (set in the art) is OnClick.</summary>
-		static void Buy(GameObject store, GameProductId product)
+		internal static void Buy(GameObject store, GameProductId product)
 		{
-			GameBuyButtonView view = Button(store, product);
-			Tap(view.gameObject);
-			view.OnClick();
+			Tap(Button(store, product).gameObject);
 		}
 
 		static string Id(TestHost host, GameProductId product)
@@ -243,7 +245,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void G10_DebugTestAndGodResetButtonsDoTheirSteps()
+		public void G10_DebugTestButtonStepsAndTheHiddenGodButtonCannotBeTapped()
 		{
 			using var host = new TestHost();
 			var inventory = host.Get<InventoryStateModel>();
@@ -253,10 +255,8 @@ namespace Zenmenia.Tests
 			var test = buttons.AddComponent<GameBuyTestButtonView>();
 			var god = new GameObject("God");
 			god.transform.SetParent(buttons.transform);
-			var godView = god.AddComponent<GameBuyGodResetButtonView>();
+			god.AddComponent<GameBuyGodResetButtonView>();
 			new GameObject("Label").AddComponent<Text>().transform.SetParent(god.transform);
-			godView.maskObj = new GameObject("Mask");
-			godView.maskObj.transform.localScale = Vector3.zero;
 			buttons.SetActive(true);
 
 			test.OnClick();
@@ -264,20 +264,9 @@ namespace Zenmenia.Tests
 			Assert.Equal(4, inventory.GetQuantity("GoldRoger_02"));
 
 			Assert.False(god.activeSelf);
-			var label = god.GetComponentInChildren<Text>(true);
-			Assert.Equal("God", label.text);
-			record.totalSessionNum = 1;
-			Assert.True(File.Exists(Application.persistentDataPath + "/DB/game.db"));
 			Tap(god);
-			Assert.True(inventory.HasItem(Id(host, GameProductId.FullVersion)));
-			Assert.True(host.Get<SettingsStateModel>().NoAds);
-			Assert.Equal(("Reset", 1), (label.text, record.IsGodOrReset));
-			Tap(god);
-			Assert.False(File.Exists(Application.persistentDataPath + "/DB/game.db"));
-			Assert.Equal(("Restart", 2), (label.text, record.IsGodOrReset));
-			Assert.Equal(Vector3.one, godView.maskObj.transform.localScale);
-			Tap(god);
-			Assert.Equal(2, record.IsGodOrReset);
+			Assert.False(inventory.HasItem(Id(host, GameProductId.FullVersion)));
+			Assert.Equal(("God", 0), (god.GetComponentInChildren<Text>(true).text, record.IsGodOrReset));
 		}
 
 		[Fact]

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using strange.extensions.context.impl;
 using TabTale;
+using TabTale.Zenmenia;
 using UnityEngine;
 
 namespace Zenmenia.Tests
@@ -29,6 +30,13 @@ namespace Zenmenia.Tests
 		public T Get<T>()
 		{
 			return context.injectionBinder.GetInstance<T>();
+		}
+
+		/// <summary>The clip looping on the sound layer's source of the root object, or null.</summary>
+		public string Looping(SoundLayer layer)
+		{
+			AudioSource source = root.GetComponents<AudioSource>()[(int)layer];
+			return source.isPlaying && source.loop ? source.clip.name : null;
 		}
 
 		public void Step(int frames, float dt = 0.1f)

@@ -29,7 +29,7 @@ namespace Zenmenia.Tests
 			view.OnPointerClick(Tap);
 			view.handleButtonClick = false;
 			view.OnPointerClick(Tap);
-			Assert.Equal((GameButtonID.GoStore, 1), (ids.Single(), host.Log.Split("Sound Main: 1.01").Length - 1));
+			Assert.Equal((GameButtonID.GoStore, 1), (ids.Single(), host.Log.Split("AudioSource one shot: 1.01").Length - 1));
 			var status = host.Get<ChangeSwitchButtonStatusSignal>();
 			status.Dispatch(true, GameButtonID.GoStore);
 			status.Dispatch(false, GameButtonID.TShow_Pause);
@@ -43,22 +43,23 @@ namespace Zenmenia.Tests
 			Assert.Equal(2, events.Count);
 			Assert.Contains("Error: Broken Flurry Parameter Count Error !", host.Log);
 
-			int clicks = 0;
 			GameObject older = Go("Older");
-			older.AddComponent<Button>().onClick.AddPersistentListener(() => clicks++);
+			var pause = older.AddComponent<GameSwitchCommonIdButtonView>();
+			pause.selfButtonId = GameButtonID.TShow_Pause;
+			older.AddComponent<Button>().onClick.AddPersistentListener(pause, "OnButtonClick");
 			older.AddComponent<GameBackButtonHandleView>();
 			GameObject newer = Go("Newer");
 			Flurry(newer, "Back", "Key");
 			newer.AddComponent<Button>();
 			var newerView = newer.AddComponent<GameBackButtonHandleView>();
 			PressBack(host);
-			Assert.Equal(("Newer", 0), (events.Last().name.Substring(4), clicks));
+			Assert.Equal(("Newer", 1), (events.Last().name.Substring(4), ids.Count));
 			newerView.handleFlurryEvent = false;
 			PressBack(host);
-			Assert.Equal((4, 1), (events.Count, clicks));
+			Assert.Equal((4, 2), (events.Count, ids.Count));
 			Object.Destroy(newer);
 			PressBack(host);
-			Assert.Equal((4, 2), (events.Count, clicks));
+			Assert.Equal((4, GameButtonID.TShow_Pause), (events.Count, ids[2]));
 
 			var sound = Go("Sound").AddComponent<GameSoundView>();
 			sound.soundName = "5.06";
@@ -66,7 +67,9 @@ namespace Zenmenia.Tests
 			sound.soundLayer = SoundLayer.Music;
 			Go("Config").AddComponent<GameConfigButtonView>().OnClick();
 			host.Step(1);
-			Assert.Equal(new[] { "5.06" }, host.Get<SoundManager>().looping[SoundLayer.Music]);
+			Assert.Equal("5.06", host.Looping(SoundLayer.Music));
+			host.Get<SoundManager>().StopSoundLayer(SoundLayer.Music);
+			Assert.Null(host.Looping(SoundLayer.Music));
 			Assert.Same(CustomSoundMapping.Map, CustomSoundMapping.Map);
 		}
 
