@@ -54,7 +54,6 @@ static class Program
 		new GameObject("GameRoot").AddComponent<GameRoot>();
 		Application.LoadLevel("Map");
 
-		var mainCtrl = Object.FindObjectOfType<GameMainController>();
 		for (int frame = 0; frame < 200; frame++)
 		{
 			EngineHost.Step(0.05f);

@@ -16,10 +16,5 @@ namespace TabTale
 			this.type = type;
 			this.value = value;
 		}
-
-		public override string ToString()
-		{
-			return string.Format("[GameElementData: {0} {1} {2}]", type, key, value);
-		}
 	}
 }

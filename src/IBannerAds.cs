@@ -2,7 +2,6 @@ namespace TabTale.Publishing
 {
 	public interface IBannerAds
 	{
-		void Show();
 		void Hide();
 	}
 }

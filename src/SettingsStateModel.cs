@@ -15,10 +15,5 @@ namespace TabTale
 		{
 			return vibrationOn;
 		}
-
-		public void SetVibration(bool on)
-		{
-			vibrationOn = on;
-		}
 	}
 }

@@ -8,12 +8,6 @@ namespace Platform
 	{
 		public bool IsShowing { get; private set; } = true;
 
-		public void Show()
-		{
-			IsShowing = true;
-			Debug.Log("Banner: shown");
-		}
-
 		public void Hide()
 		{
 			IsShowing = false;

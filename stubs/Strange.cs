@@ -54,8 +54,6 @@ namespace strange.extensions.injector.impl
 	{
 		readonly Dictionary<(Type, object), InjectionBinding> bindings = new Dictionary<(Type, object), InjectionBinding>();
 
-		public InjectionBinder injector { get { return this; } }
-
 		public InjectionBinding Bind<T>() { return Bind(typeof(T)); }
 
 		public InjectionBinding Bind(Type t)

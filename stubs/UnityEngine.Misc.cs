@@ -61,10 +61,9 @@ namespace UnityEngine
 	{
 		public static int vibrations;
 		public static bool activityIndicatorShown;
-		public static AndroidActivityIndicatorStyle activityIndicatorStyle = AndroidActivityIndicatorStyle.DontShow;
 
 		public static void Vibrate() { vibrations++; }
-		public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) { activityIndicatorStyle = style; }
+		public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) {}
 		public static void StartActivityIndicator() { activityIndicatorShown = true; }
 		public static void StopActivityIndicator() { activityIndicatorShown = false; }
 	}

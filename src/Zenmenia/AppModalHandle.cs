@@ -33,7 +33,6 @@ namespace TabTale.Zenmenia
 				modal.transform.SetParent(canvas.transform, false);
 			if (modal.GetComponent<AppModalView>() == null)
 				modal.AddComponent<AppModalView>();
-			Debug.Log("Modal opened: " + Name);
 		}
 	}
 }

@@ -6,7 +6,6 @@ namespace TabTale.Zenmenia
 	{
 		public void Close()
 		{
-			Debug.Log("Modal closed: " + name);
 			Destroy(gameObject);
 		}
 	}

@@ -14,7 +14,6 @@ namespace TabTale.Zenmenia
 
 		public void ShowNoConnectionPopup()
 		{
-			Debug.Log("No internet connection");
 			modalityManager.Add(new AppModalHandle("UIPrefabs/NoConnection_Prefab"), true);
 		}
 	}

@@ -121,7 +121,7 @@ namespace Zenmenia.Tests
 			Assert.Equal(new[] { true }, restored);
 			Assert.Equal(1, PlayerPrefs.GetInt("restoredPurchases"));
 			Assert.Contains("Store: restored 0 purchases", host.Log);
-			PlayerPrefs.DeleteKey("restoredPurchases");
+			PlayerPrefs.SetInt("restoredPurchases", 0);
 			host.Get<PurchasesRestoredSignal>().Dispatch(false);
 			Assert.Equal(1, PlayerPrefs.GetInt("restoredPurchases"));
 		}

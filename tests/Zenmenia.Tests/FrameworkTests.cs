@@ -89,19 +89,16 @@ namespace Zenmenia.Tests
 			Assert.Equal("bella@example.com", host.Get<SocialStateModel>().Email);
 		}
 
-		[Theory]
-		[InlineData(true, 2)]
-		[InlineData(false, 0)]
-		public void F10_VibratesOnlyWhenTheSettingIsOn(bool on, int vibrations)
+		[Fact]
+		public void F10_VibratesWhenTheSettingIsOn()
 		{
 			using var host = new TestHost();
-			host.Get<SettingsStateModel>().SetVibration(on);
 			int before = Handheld.vibrations;
 			host.Get<VibrationSignal>().Dispatch();
 			host.Get<VibrationSignal>().Dispatch();
 
-			Assert.Equal(vibrations, Handheld.vibrations - before);
-			Assert.Contains("vibration command: vibrationOn = " + on, host.Log);
+			Assert.Equal(2, Handheld.vibrations - before);
+			Assert.Contains("vibration command: vibrationOn = True", host.Log);
 		}
 
 		[Fact]

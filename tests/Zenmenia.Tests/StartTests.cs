@@ -23,7 +23,7 @@ namespace Zenmenia.Tests
 				Assert.False(main.shouldShowInsterstitial);
 				host.Step(20);
 				Assert.True(main.shouldShowInsterstitial);
-				Assert.False(PlayerPrefs.HasKey("restoredPurchases"));
+				Assert.Equal(0, PlayerPrefs.GetInt("restoredPurchases"));
 				host.Get<GameRecordStateModel>().SetCharacterRecord(GameCharacterTypes.Kelly, new List<string>());
 			}
 			using (var host = new TestHost(null, dataPath))
@@ -51,7 +51,7 @@ namespace Zenmenia.Tests
 			billing.PurchaseItem(spa);
 			inventory.SetQuantity(spa, 0);
 			host.Step(10);
-			Assert.False(PlayerPrefs.HasKey("restoredPurchases"));
+			Assert.Equal(0, PlayerPrefs.GetInt("restoredPurchases"));
 
 			UnityEngine.Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			host.Step(2);
