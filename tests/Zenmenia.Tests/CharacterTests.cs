@@ -96,9 +96,7 @@ namespace Zenmenia.Tests
 			bool finished = false;
 			Action done = () => finished = true;
 			host.Get<GameLoadLevelFinishedSignal>().AddListener(done);
-			var loader = new GameObject("loader").AddComponent<GameLoadLevelModelView>();
-			loader.bulidSceneId = scene;
-			loader.LoadLevel();
+			host.Enter(scene, 0);
 			for (int i = 0; i < 20 && !finished; i++)
 				host.Step(1);
 			host.Get<GameLoadLevelFinishedSignal>().RemoveListener(done);
@@ -260,7 +258,7 @@ namespace Zenmenia.Tests
 			Near(Vector3.zero, root.localPosition);
 
 			UnityEngine.Random.source = new System.Random(3);
-			while (data.CurDefaultMasterProperty != "Streetwear" || data.CurDefaultDeputyProperty != "Denim")
+			for (int i = 0; i < 1000 && (data.CurDefaultMasterProperty != "Streetwear" || data.CurDefaultDeputyProperty != "Denim"); i++)
 				host.Get<RequestDressCodesSignal>().Dispatch();
 			Assert.True(LoadAndWait(host, GameSceneId.Map));
 			Assert.Equal(1000, data.DressUpScore);

@@ -20,13 +20,6 @@ namespace Zenmenia.Tests
 			return item;
 		}
 
-		class Modal : IModalHandle
-		{
-			public string Name { get { return "Store_Prefab"; } }
-			public bool IsOpen { get; set; }
-			public void Open() { IsOpen = true; }
-		}
-
 		[Fact]
 		public void F1_BillingEventsBecomeSignals()
 		{
@@ -133,12 +126,11 @@ namespace Zenmenia.Tests
 			var cheap = AddProduct(host, "lipstick", 0.99m);
 			var whole = AddProduct(host, "full", 4m);
 			var sink = (PlatformAnalytics)host.Get<TabTale.Analytics.IAnalyticsService>();
-			var modal = new Modal();
 
 			host.Get<PurchasedItemSignal>().Dispatch(cheap);
-			host.Get<IModalityManager>().Add(modal, true);
+			host.Get<IModalityManager>().Add(new TabTale.Zenmenia.AppModalHandle("UIPrefabs/Store_Prefab"), true);
 			host.Get<PurchasedItemSignal>().Dispatch(whole);
-			modal.IsOpen = false;
+			host.ClosePopup();
 
 			var events = sink.Events.FindAll(e => e.type == TabTale.Analytics.AnalyticsEventType.MoneyPurchase);
 			Assert.Equal(2, events.Count);

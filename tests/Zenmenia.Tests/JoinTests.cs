@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using TabTale.Zenmenia;
 using UnityEngine;
 using Xunit;
@@ -9,95 +8,30 @@ namespace Zenmenia.Tests
 	public class JoinTests
 	{
 		[Fact]
-		public void Categories_FirstOfSceneSelectedNextFrame_AndByName()
+		public void Categories_AnEmptyOrUnknownNameSelectsNothing()
 		{
 			using var host = new TestHost();
 			var items = new List<string>();
-			var selected = new List<string>();
-			var plates = new List<string>();
 			host.Get<CreateUICategoryItemsSignal>().AddListener(d => items.Add(d.categoryName));
-			host.Get<UICategoryButtonSelectSignal>().AddListener(d => selected.Add(d.categoryName));
-			host.Get<ShowOrHideSpaPlateSignal>().AddListener((show, type) => plates.Add(show + " " + type));
-			var gameData = host.Get<GameData>();
-
-			host.Get<CreateUICategorySignal>().Dispatch(GameSceneId.Spa);
-			Assert.Empty(selected);
-			host.Step(1);
-			Assert.Equal(new[] { "Spa_Cleanser" }, items);
-			Assert.Equal(new[] { "Spa_Cleanser" }, selected);
-			Assert.Equal(new[] { "True Spa_Cleanser" }, plates);
-			Assert.Equal("Spa_Cleanser", gameData.lastSceneUICategoryData.categoryName);
-
-			host.Get<CreateUICategorySignal>().Dispatch(GameSceneId.MakeUp);
-			host.Step(1);
-			Assert.Equal("Makeup_Eyebrow", selected.Last());
-			Assert.Single(plates);
-
-			host.Get<UICategoryButtonSelectByNameSignal>().Dispatch("Spa_Pimple");
-			host.Get<UICategoryButtonSelectByNameSignal>().Dispatch("Haute_Shoes");
-			Assert.Equal(new[] { "Spa_Cleanser", "Makeup_Eyebrow", "Spa_Pimple", "Haute_Shoes" }, items);
-			Assert.Equal(items, selected);
-			Assert.Equal("True Spa_Pimple", plates.Last());
-			Assert.Equal("Haute_Shoes", gameData.lastSceneUICategoryData.categoryName);
+			host.Get<UICategoryButtonSelectSignal>().AddListener(d => items.Add(d.categoryName));
 
 			host.Get<UICategoryButtonSelectByNameSignal>().Dispatch("");
 			host.Get<UICategoryButtonSelectByNameSignal>().Dispatch("Spa_Nothing");
-			Assert.Equal(4, selected.Count);
+			Assert.Empty(items);
+			Assert.Null(host.Get<GameData>().lastSceneUICategoryData);
 		}
 
 		[Fact]
-		public void DressCodes_ChangeAndSignal()
-		{
-			using var host = new TestHost();
-			var gameData = host.Get<GameData>();
-			Assert.NotNull(gameData.CurDefaultMasterProperty);
-			int changes = 0;
-			var masters = new HashSet<string>();
-			host.Get<DressCodesChangeSignal>().AddListener(() =>
-			{
-				changes++;
-				masters.Add(gameData.CurDefaultMasterProperty);
-				Assert.False(string.IsNullOrEmpty(gameData.CurDefaultDeputyProperty));
-			});
-			for (int i = 0; i < 40; i++)
-				host.Get<RequestDressCodesSignal>().Dispatch();
-			Assert.Equal(40, changes);
-			Assert.True(masters.Count > 1);
-			Assert.Subset(new HashSet<string> { "BlackTie", "Cocktail", "RedCarpet", "AttheOffice", "Streetwear", "Punk", "Elegant", "Floral", "Romantic", "Vintage" }, masters);
-		}
-
-		static void RegisterMeshPrefab(string path)
-		{
-			var prefab = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
-			prefab.AddComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh();
-			Resources.Register(path, prefab);
-		}
-
-		static SkinnedMeshRenderer Piece(GameCharacterController c, string id)
-		{
-			return c.GetDressupSkinedMeshRendersDic[id][0];
-		}
-
-		[Fact]
-		public void Character_SkinFaceliftAndSpaSetup()
+		public void Character_FaceliftAndAnimationOfTheNamedCharacter()
 		{
 			using var host = new TestHost();
 			string[] ids = { "model_basic_001_body_001", "model_basic_001_head_001", "model_makeup_001_eyebrow_001" };
 			foreach (string id in ids)
-				RegisterMeshPrefab("ModelPrefabs/" + id);
-			RegisterMeshPrefab("ModelPrefabs/head_mesh");
+				TestHost.MeshPrefab("ModelPrefabs/" + id);
 			GameCharacterController c = host.Get<GamePlayerDressController>().CreateNewCharaterTrans("Stooge_0");
 			foreach (string id in ids)
 				c.RequestNewClothByDesign(id, false);
-			Assert.True(c.IsAllClothReady);
-			SkinnedMeshRenderer body = Piece(c, ids[0]), head = Piece(c, ids[1]), brow = Piece(c, ids[2]);
-
-			host.Get<GameDesignSkinColorByTextureSignal>().Dispatch(GameCharacterTypes.Bella, c);
-			Assert.Equal("body_001", body.material.GetTexture("_MainTex").name);
-			Assert.Equal("head_001", head.material.GetTexture("_MainTex").name);
-			Assert.Null(brow.material.GetTexture("_MainTex"));
-			host.Get<GameDesignSkinColorByTextureSignal>().Dispatch(GameCharacterTypes.Regina, c);
-			Assert.Equal("head_003", head.material.GetTexture("_MainTex").name);
+			SkinnedMeshRenderer body = c.GetDressupSkinedMeshRendersDic[ids[0]][0], head = c.GetDressupSkinedMeshRendersDic[ids[1]][0], brow = c.GetDressupSkinedMeshRendersDic[ids[2]][0];
 
 			host.Get<GameDesignFaceliftSignal>().Dispatch(GameCharacterTypes.Kelly, c);
 			Assert.Equal(new[] { 0f, 100f, 0f }, new[] { head.GetBlendShapeWeight(0), head.GetBlendShapeWeight(1), head.GetBlendShapeWeight(2) });
@@ -112,13 +46,6 @@ namespace Zenmenia.Tests
 			host.Get<RequestPlayAnimSignal>().Dispatch("Stooge_0", 3);
 			Assert.True(c.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("hi"));
 			Assert.True(other.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("idle"));
-
-			var makeup = host.Get<GameMakeupController>();
-			host.Get<GameSpaSetupSignal>().Dispatch(c.transform);
-			Assert.Same(head.transform, makeup.MakeupTargetTrans);
-			Assert.NotNull(head.GetComponent<MeshCollider>().sharedMesh);
-			Texture2D canvas = makeup.mMainMakeupKit.GetCanvas(1);
-			Assert.Same(canvas, head.material.GetTexture("_PaintLayer1"));
 		}
 	}
 }

@@ -18,20 +18,10 @@ namespace Zenmenia.Tests
 			return t;
 		}
 
-		static GameObject Prefab(string path)
-		{
-			var go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
-			go.AddComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh();
-			Resources.Register(path, go);
-			return go;
-		}
-
 		static void Load(TestHost host, GameSceneId id, System.Action<string> fill)
 		{
 			EngineHost.SceneFiller = fill;
-			new GameObject("Loader").AddComponent<GameLoadLevelModelView>().bulidSceneId = id;
-			Object.FindObjectOfType<GameLoadLevelModelView>().LoadLevel();
-			host.Step(10);
+			host.Enter(id, 10);
 		}
 
 		// The head is 0.02 wide, as the character's scale has it; the camera shows 0.04 of height.
@@ -44,7 +34,7 @@ namespace Zenmenia.Tests
 
 		static Material Head()
 		{
-			GameObject head = Prefab("ModelPrefabs/model_basic_001_head_001");
+			GameObject head = TestHost.MeshPrefab("ModelPrefabs/model_basic_001_head_001");
 			head.transform.localScale = Vector3.one * 0.02f;
 			return head.GetComponent<SkinnedMeshRenderer>().material;
 		}
@@ -63,11 +53,11 @@ namespace Zenmenia.Tests
 		{
 			var host = new TestHost(() =>
 			{
-				Prefab("ModelPrefabs/head_mesh");
+				TestHost.MeshPrefab("ModelPrefabs/head_mesh");
 				Head();
 				var glasses = new GameObject("glasses");
 				glasses.AddComponent<SkinnedMeshRenderer>();
-				glasses.transform.SetParent(Prefab("doll").transform);
+				glasses.transform.SetParent(TestHost.MeshPrefab("doll").transform);
 			});
 			Load(host, GameSceneId.MakeUp, FillMakeup);
 			return host;
@@ -220,7 +210,7 @@ namespace Zenmenia.Tests
 		{
 			var host = new TestHost(() =>
 			{
-				Prefab("ModelPrefabs/head_mesh");
+				TestHost.MeshPrefab("ModelPrefabs/head_mesh");
 				Material material = Head();
 				for (int layer = 0; layer < 2; layer++)
 					material.SetTexture("_PaintLayer" + layer, Tex(256, Color.black));

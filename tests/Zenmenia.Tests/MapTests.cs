@@ -73,15 +73,6 @@ namespace Zenmenia.Tests
 			FingerGestures.Deliver(new TapGesture { Position = Camera.main.WorldToScreenPoint(BuildingAt(building)) });
 		}
 
-		// The way back from a scene: its back button is a level view of the map.
-		static void Back(TestHost host)
-		{
-			var view = new GameObject("back").AddComponent<GameLoadLevelModelView>();
-			view.bulidSceneId = GameSceneId.Map;
-			view.LoadLevel();
-			host.Step(3);
-		}
-
 		static UIMessageButtonView Button()
 		{
 			return GameObject.Find("MessageButton").GetComponent<UIMessageButtonView>();
@@ -101,7 +92,7 @@ namespace Zenmenia.Tests
 			host.Step(4);
 			Tap(building);
 			host.Step(12);
-			Back(host);
+			host.Enter(GameSceneId.Map, 3);
 			host.Step(12);
 		}
 
@@ -113,12 +104,6 @@ namespace Zenmenia.Tests
 		static string Modal(TestHost host)
 		{
 			return host.Get<IModalityManager>().ModalName;
-		}
-
-		static void Close(TestHost host)
-		{
-			Object.FindObjectOfType<AppModalView>().Close();
-			host.Step(2);
 		}
 
 		static string[] Events(TestHost host, string name)
@@ -140,9 +125,9 @@ namespace Zenmenia.Tests
 			host.Step(15);
 			Assert.Equal("PhoneMessage_Prefab", Modal(host));
 			Assert.True(host.Get<GameRecordStateModel>().firstMsgShowed);
-			Close(host);
+			host.ClosePopup();
 			Assert.Equal("PhoneMessage_Prefab", Modal(host));
-			Close(host);
+			host.ClosePopup();
 			Assert.Equal("", Modal(host));
 			Assert.Equal(PhoneMsgType.FirstPlayNextTwo, data.curMsg);
 
@@ -152,7 +137,7 @@ namespace Zenmenia.Tests
 			Assert.True(Anim(GameSceneId.Dress).IsPlaying("start"));
 			host.Step(12);
 			Assert.Equal("Dressup", Application.loadedLevelName);
-			Back(host);
+			host.Enter(GameSceneId.Map, 3);
 			Assert.Equal("Map", Application.loadedLevelName);
 			Assert.True(Anim(GameSceneId.Dress).IsPlaying("end"));
 			Assert.Same(character, dress.mCurCharacterController);
@@ -181,7 +166,7 @@ namespace Zenmenia.Tests
 			StoreTests.Buy(GameObject.Find("Store_Prefab"), GameProductId.Spa);
 			Assert.Contains("Store: purchase of " + data.GetProductBundleIdentifier(GameProductId.Spa) + " failed", host.Log);
 			Tap(2);
-			Close(host);
+			host.ClosePopup();
 			Assert.True(Button().canUpdateMsg);
 			host.Step(4);
 			Tap(2);
@@ -251,7 +236,7 @@ namespace Zenmenia.Tests
 
 			Button().OnPointerClick(new PointerEventData(EventSystem.current));
 			Assert.Equal("PhoneMessage_Prefab", Modal(host));
-			Close(host);
+			host.ClosePopup();
 			host.Step(12);
 			Assert.Equal(showLocked, host.Get<GameRecordStateModel>().dailyInvitationShowed);
 			Assert.Equal(message == PhoneMsgType.DailyInviation ? "Model_T_Stage_02_02" : "Map", Application.loadedLevelName);
@@ -272,7 +257,7 @@ namespace Zenmenia.Tests
 				if (trip.rateUs)
 				{
 					Assert.Empty(data.RateusSceneList);
-					Close(host);
+					host.ClosePopup();
 				}
 				Assert.True(Button().canUpdateMsg);
 			}

@@ -21,14 +21,6 @@ namespace Zenmenia.Tests
 			return go;
 		}
 
-		internal static void Enter(TestHost host, GameSceneId id)
-		{
-			var building = Go("building").AddComponent<GameLoadLevelModelView>();
-			building.bulidSceneId = id;
-			building.LoadLevel();
-			host.Step(1);
-		}
-
 		internal static void PressBack(TestHost host)
 		{
 			Input.keysDown.Add(KeyCode.Escape);
@@ -160,7 +152,7 @@ namespace Zenmenia.Tests
 			host.Get<TShowSendScoreSignal>().AddListener(s => scores.Add((paragraph, s)));
 			host.Get<DressCodesChangeSignal>().AddListener(() => codes++);
 
-			Enter(host, GameSceneId.TShow);
+			host.Enter(GameSceneId.TShow, 1);
 			Transform model = host.Get<GamePlayerDressController>().mCharacterTrans;
 			Vector3 start = new Vector3(0, 0, -0.06f);
 			Assert.Equal(("Model_T_Stage_02_02", "coco_super_model_show", start), (Application.loadedLevelName, host.Looping(SoundLayer.Music), model.localPosition));
@@ -219,7 +211,7 @@ namespace Zenmenia.Tests
 			host.Step(2);
 			Assert.Equal(("Map", 0, 1), (Application.loadedLevelName, data.TShowScore, codes));
 
-			Enter(host, GameSceneId.TShow);
+			host.Enter(GameSceneId.TShow, 1);
 			Assert.Equal("start Fashion_Show_duration_locked", events.Select(e => e.kind + " " + e.name).Last());
 			host.Step(2);
 			host.Get<StorePopupCloseSignal>().Dispatch();
@@ -273,7 +265,7 @@ namespace Zenmenia.Tests
 			{
 				Screen.width = width;
 				Screen.height = height;
-				Enter(host, GameSceneId.CoverShoot);
+				host.Enter(GameSceneId.CoverShoot, 1);
 				Animator model = host.Get<GamePlayerDressController>().mCharacterTrans.GetComponent<Animator>();
 				Animation sway = Camera.main.GetComponent<Animation>();
 				host.Step(1);
@@ -284,7 +276,7 @@ namespace Zenmenia.Tests
 				Object.FindObjectOfType<AppModalView>().transform.Find(choice.ToString()).GetComponent<GameSelectCoverButtonView>().OnPointerClick(Tap);
 				Assert.Equal((choice, width == 1024 ? "CoverShoot_Tutorial_Prefab" : ""), (data.CurSelectCoverIndex, modals.ModalName));
 				if (width == 1024)
-					Object.FindObjectOfType<AppModalView>().Close();
+					host.ClosePopup();
 
 				button.OnPointerDown(Tap);
 				Assert.Equal(Vector3.one * 1.1f, button.transform.localScale);
@@ -312,7 +304,7 @@ namespace Zenmenia.Tests
 				Assert.False(button.gameObject.activeSelf);
 				Assert.Equal("CoverShoot_Share_Prefab", modals.ModalName);
 				Assert.False(host.Get<GameRecordStateModel>().firstEnterScene(GameSceneId.CoverShoot));
-				Enter(host, GameSceneId.Map);
+				host.Enter(GameSceneId.Map, 1);
 				host.Step(1);
 				Assert.Null(data.getPhotoSprite(PhotoIndex.Photo1_ID));
 			}

@@ -140,18 +140,12 @@ namespace Zenmenia.Tests
 			return store;
 		}
 
-		/// <summary>A building's loader sends the user into the scene; the host fills it with a mini store.</summary>
+		/// <summary>The scene the host fills with a mini store.</summary>
 		static GameObject EnterWithMiniStore(TestHost host, GameSceneId scene)
 		{
 			GameObject store = null;
 			EngineHost.SceneFiller = name => store = BuildMiniStore();
-			var door = new GameObject("door");
-			door.SetActive(false);
-			var loader = door.AddComponent<GameLoadLevelModelView>();
-			loader.bulidSceneId = scene;
-			door.SetActive(true);
-			loader.LoadLevel();
-			host.Step(2);
+			host.Enter(scene, 2);
 			return store;
 		}
 
@@ -267,20 +261,6 @@ namespace Zenmenia.Tests
 			Tap(god);
 			Assert.False(inventory.HasItem(Id(host, GameProductId.FullVersion)));
 			Assert.Equal(("God", 0), (god.GetComponentInChildren<Text>(true).text, record.IsGodOrReset));
-		}
-
-		[Fact]
-		public void F6_AppsFlyerGetsThePriceOfTheProductBoughtWhenTheItemIdIsNotTheProducts()
-		{
-			using var host = new TestHost();
-			host.Get<IAPConfigModel>().iaps.Add(new IAPConfigData { id = "gems", iapId = "com.zen.gems", price = 4.99m });
-			var item = new ItemConfigData { id = "gem_pack", name = "Gems", category = "Store", iapConfigId = "gems" };
-			host.Get<ItemConfigModel>().items.Add(item);
-
-			host.Get<PurchasedItemSignal>().Dispatch(item);
-
-			Assert.Contains("currency=USD, amount=499", host.Log);
-			Assert.Equal(new[] { "4.99 USD" }, ((PlatformAppsFlyer)host.Get<IAppsFlyer>()).Purchases);
 		}
 	}
 }

@@ -45,6 +45,29 @@ namespace Zenmenia.Tests
 				EngineHost.Step(dt);
 		}
 
+		/// <summary>A level view sends the player to the scene, as a building or a back button does; then frames are stepped.</summary>
+		public void Enter(GameSceneId scene, int frames)
+		{
+			var loader = new GameObject("loader").AddComponent<GameLoadLevelModelView>();
+			loader.bulidSceneId = scene;
+			loader.LoadLevel();
+			Step(frames);
+		}
+
+		public void ClosePopup()
+		{
+			UnityEngine.Object.FindObjectOfType<AppModalView>().Close();
+			Step(2);
+		}
+
+		public static GameObject MeshPrefab(string path)
+		{
+			var go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+			go.AddComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh();
+			Resources.Register(path, go);
+			return go;
+		}
+
 		public void Dispose()
 		{
 			Console.SetOut(console);

@@ -70,7 +70,6 @@ namespace Zenmenia.Tests
 			Assert.Equal("5.06", host.Looping(SoundLayer.Music));
 			host.Get<SoundManager>().StopSoundLayer(SoundLayer.Music);
 			Assert.Null(host.Looping(SoundLayer.Music));
-			Assert.Same(CustomSoundMapping.Map, CustomSoundMapping.Map);
 		}
 
 		[Fact]
