@@ -64,7 +64,7 @@ namespace TabTale.Analytics
 
       foreach (IAnalyticsProvider provider in providers)
       {
-        provider.LogEvent(AnalyticsEventType.LostResources, "LostRsources", param);
+        provider.LogEvent(AnalyticsEventType.LostResources, "LostResources", param);
       }
     }
 

@@ -35,7 +35,7 @@ namespace Zenmenia.Tests
 			host.Get<CurrencyIncreasingSignal>().Dispatch(new GameElementData("coins", "currency", 30));
 			host.Get<CurrencyDecreasingSignal>().Dispatch(new GameElementData("gems", "currency", 5));
 
-			Assert.Equal(new[] { "GainedResources GainedResources coins,30,Currency,coins", "LostResources LostRsources gems,5,Currency,gems" }, sink.Events.Select(Describe));
+			Assert.Equal(new[] { "GainedResources GainedResources coins,30,Currency,coins", "LostResources LostResources gems,5,Currency,gems" }, sink.Events.Select(Describe));
 		}
 
 		[Fact]
@@ -66,7 +66,7 @@ namespace Zenmenia.Tests
 			Assert.Equal(new[]
 			{
 				"MoneyPurchase MoneyPurchase USD,1,pack,gold,store", "GainedResources GainedResources gems,2,Currency,gems",
-				"LostResources LostRsources gems,1,Currency,gems", "Progress Progress started,w1", "Progress Progress completed,w1,B,3",
+				"LostResources LostResources gems,1,Currency,gems", "Progress Progress started,w1", "Progress Progress completed,w1,B,3",
 				"Progress Progress failed,w1,A,B", "Other level ", "Other level ", "Other level:boss 2", "Other level:boss:won ", "Other custom v"
 			}, sink.Events.Select(Describe));
 		}
