@@ -340,6 +340,7 @@ namespace TabTale.Zenmenia
                 Debug.LogWarning("null !");
             }
             foreach (MeshCollider pMC in tCollidersList) {
+                GameObject.Destroy(pMC.sharedMesh);
                 GameObject.Destroy(pMC);
             }
 

@@ -79,6 +79,7 @@ namespace TabTale.Zenmenia
 			SkinnedMeshRenderer renderer = mMakeupTarget.GetComponent<SkinnedMeshRenderer>();
 			GameObject tempObj = Instantiate(Resources.Load("ModelPrefabs/head_mesh", typeof(GameObject))) as GameObject;
 			mMeshCollider.sharedMesh = tempObj.GetComponent<SkinnedMeshRenderer>().sharedMesh;
+			Destroy(tempObj);
 
 			mMakeupTarget.localScale = tempTarget;
 			mMakeupKit = new CocoMakeupPaintKit(mMakeupTarget.gameObject, pMaterialProperty);

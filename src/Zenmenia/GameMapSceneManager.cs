@@ -507,6 +507,7 @@ namespace TabTale.Zenmenia
 			{
 			case ContinuousGesturePhase.Started:
 				isUGUITouched = mainCtrl.IsUGUITouched;
+				mCameraLerpSpeed = 10f;
 				break;
 			case ContinuousGesturePhase.Updated:
 				if (isUGUITouched == false) {
@@ -533,6 +534,7 @@ namespace TabTale.Zenmenia
 			{
 			case ContinuousGesturePhase.Started:
 				isUGUITouched = mainCtrl.IsUGUITouched;
+				mCameraLerpSpeed = 10f;
 				break;
 			case ContinuousGesturePhase.Updated:
 				if (isUGUITouched == false) {

@@ -320,6 +320,7 @@ namespace TabTale.Zenmenia
                 {
                     yield return new WaitForEndOfFrame();
                 }
+                yield break;
             }
             else if (!dicAssetBundleRefs.ContainsKey(keyName))
             {
@@ -335,6 +336,9 @@ namespace TabTale.Zenmenia
                 if (www.error != null)
                 {
                     Debug.LogError("WWW download : " + www.error);
+                    listDownloadTask.Remove(keyName);
+                    listDownloadId.Remove(pId);
+                    yield break;
                 }
                 AssetBundleRef abRef = new AssetBundleRef(pUrl, pVersion);
                 abRef.assetBundle = www.assetBundle;

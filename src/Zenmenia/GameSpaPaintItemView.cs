@@ -521,6 +521,7 @@ namespace TabTale.Zenmenia
                                 tmpTipList[index].SetActive(false);
                                 tmpTipList.RemoveAt(index);
                             }
+                            listRemovePimple.Clear();
                         }
                     }
                     break;

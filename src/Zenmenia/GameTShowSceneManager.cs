@@ -449,6 +449,12 @@ namespace TabTale.Zenmenia
             }
             yield return new WaitForSeconds(animatorInfo.length);
             StopCoroutine("setTPosCamera");
+            Transform tCameraParent = mMainCamera.transform.parent;
+            if (tCameraParent != null)
+            {
+                mMainCamera.transform.parent = null;
+                Destroy(tCameraParent.gameObject);
+            }
             mAnimator.SetInteger("TPose", 0);
         }
 

@@ -38,6 +38,9 @@ namespace TabTale.Zenmenia
 				yield return new WaitForSeconds (1f);
 				remainingTime = mainCtrl.dailyRemaining;
 			}
+			if (text == null) {
+				yield break;
+			}
 
             for (int i = 0; i < trans.Length; i++)
             {

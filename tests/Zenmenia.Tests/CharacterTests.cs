@@ -355,9 +355,16 @@ namespace Zenmenia.Tests
 				Assert.True(p.IsAllClothReady);
 				Assert.NotNull(p.GetComponentInChildren<SkinnedMeshRenderer>());
 			}
-			Assert.Equal(1, Count(host.Log, "WWW download : not found"));
+			Assert.Equal(3, Count(host.Log, "WWW download : not found"));
 			Assert.True(dress.AllDownloadTaskFinished);
 			Assert.Empty(dress.GetListDownloadIds);
+			string shoesUrl = dress.assetBundlePath + "dressup_shoes_item_005";
+			dress.Unload(shoesUrl, 1);
+			AssetBundle.Register(shoesUrl, "dressup_shoes_item_005", bundled);
+			GameCharacterController late = dress.CreateNewCharaterTrans("D");
+			late.RequestNewClothByDesign("dressup_shoes_item_005", true);
+			host.Step(2);
+			Assert.NotNull(late.transform.Find("dressup_shoes_item_005/from_bundle"));
 		}
 
 		[Fact]

@@ -142,6 +142,7 @@ namespace Zenmenia.Tests
 			var mk = host.Get<GameMakeupController>();
 			Transform head = host.Get<GamePlayerDressController>().mCharacterTrans.Find("model_basic_001_head_001");
 			mk.SetMakeupTarget(head);
+			Assert.True(GameObject.Find("head_mesh") == null);
 			mk.SetMakeupData(Step(2, Tex(16, Color.white), null, Tex(4, Color.red), CocoMakeupPattern.FillMode.CanvasArea));
 			Texture2D canvas = mk.MakeupKit.GetCanvas(2);
 			Assert.Same(canvas, head.GetComponent<SkinnedMeshRenderer>().material.GetTexture("_PaintLayer2"));
@@ -321,12 +322,18 @@ namespace Zenmenia.Tests
 
 			select.Dispatch("Spa_Pimple");
 			host.Step(5);
+			var tips = new GameObject("Tip_Pimples");
+			for (int i = 0; i < 7; i++)
+				new GameObject("tip" + i, typeof(Image)).transform.SetParent(tips.transform);
 			Vector2 pimple = data.mRandPimplePos[0];
 			GameSpaPaintItemView popper = Tools()[0];
 			Drag(host, popper, pimple + new Vector2(0.015f, 0));
 			Assert.Equal(7, data.listPimeplePos.Count);
 			Drag(host, popper, pimple + new Vector2(0, 0.013f));
 			Assert.Equal(6, data.listPimeplePos.Count);
+			Drag(host, popper, data.mRandPimplePos[3]);
+			Drag(host, popper, pimple);
+			Assert.Equal(new[] { "tip1", "tip2", "tip4", "tip5", "tip6" }, tips.GetComponentsInChildren<Image>().Select(t => t.name));
 
 			select.Dispatch("Spa_Pouch");
 			host.Step(5);

@@ -211,6 +211,10 @@ namespace Zenmenia.Tests
 				Assert.Equal(sign > 0 ? "0.1 0.45 0.683" : "-0.1 0.65 0.9", at());
 				pinch(ContinuousGesturePhase.Ended, 0);
 			}
+			drag(ContinuousGesturePhase.Started, 0);
+			drag(ContinuousGesturePhase.Updated, 50);
+			host.Step(1);
+			Assert.Equal("0.05 0.5 0.9", at());
 		}
 
 		[Theory]

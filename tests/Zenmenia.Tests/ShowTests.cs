@@ -112,6 +112,8 @@ namespace Zenmenia.Tests
 			m.mHomeBtn.AddComponent<Button>().onClick.AddPersistentListener(home, "LoadLevel");
 			m.mCameraStarAni = Anim("start");
 			m.mCameraPosAni = Enumerable.Range(0, 4).Select(i => Anim("pose" + i)).ToArray();
+			foreach (Animation pose in m.mCameraPosAni)
+				pose.clip.length = 3;
 			m.mCameraWinAni = Anim("win");
 			m.mCameraWalkAni = Anim("walk", "walk001", "walk002", "walk003", "walk004");
 			m.mCameraErrorAni = Anim("error");
@@ -197,6 +199,7 @@ namespace Zenmenia.Tests
 			Assert.Equal((true, 4, 2, 2, "win"), (show.mFinishObj.activeSelf, paragraph, states.Count(s => s.StartsWith("Tpose")), states.Count(s => s == "error"), states.Last(s => s != "stand")));
 			Assert.Contains(states, s => s.StartsWith("fall"));
 			Assert.True(show.mCameraEffect.GetComponent<ParticleSystem>().isPlaying);
+			Assert.True(GameObject.Find("Temp_CameraParent") == null && Camera.main.transform.parent == null);
 			Assert.All(scores, x => Assert.Equal(x.paragraph % 2 == 1, x.score > 0));
 			Assert.Equal(scores.Sum(x => x.score), data.TShowScore);
 			CocoDanceOneButtonClickData one = null;
