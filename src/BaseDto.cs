@@ -10,7 +10,6 @@ namespace TabTale
 	    /// </summary>
 	    public byte[] Serialize()
 	    {
-	        byte[] data;
 	        using (var stream = new MemoryStream())
 	        {
 	            using (var writer = new BinaryWriter(stream))
@@ -18,10 +17,8 @@ namespace TabTale
 	                DoSerialize(writer);
 	            }
 	            // MemoryStream.ToArray still works after the writer has closed the stream.
-	            data = stream.ToArray();
+	            return stream.ToArray();
 	        }
-
-	        return data;
 	    }
 
 	    public void Desserialize(byte[] data)
@@ -33,18 +30,14 @@ namespace TabTale
 	                DoDesserialize(reader);
 	            }
 	        }
-
-	        return;
 	    }
 
 	    protected virtual void DoSerialize(BinaryWriter writer)
 	    {
-	        return;
 	    }
 
 	    protected virtual void DoDesserialize(BinaryReader reader)
 	    {
-	        return;
 	    }
 	}
 }

@@ -90,7 +90,7 @@ namespace TabTale.Zenmenia
             File.WriteAllBytes(gamePluginManager.ScreenshotPath("ZenmeNia_SuperModel_CoverShoot_" + mClickTime), bytes);
             Debug.Log("GameScreenshotCapture->CaptureScreenshot: save screenshot to " + gamePluginManager.ScreenshotPath("ZenmeNia_SuperModel_CoverShoot_" + mClickTime));
             // The shot number is turned into a PhotoIndex by its integer value.
-            PhotoIndex tPhotoIndex = (PhotoIndex)System.Enum.ToObject(typeof(PhotoIndex), mClickTime);
+            PhotoIndex tPhotoIndex = (PhotoIndex)mClickTime;
             gameData.CurSelectPhotoIndex = tPhotoIndex;
             gameData.setCoverPhotoAttribute(tPhotoIndex, tSpr, gamePluginManager.ScreenshotPath("ZenmeNia_SuperModel_CoverShoot_" + mClickTime));
             mPhotoBG.SetActive(false);

@@ -186,7 +186,7 @@ namespace TabTale.Zenmenia
 				if (category != AssetCategoryType.None && (data.categoryType == category || Conflicts(category, data.categoryType)))
 					TakeOff(data.id);
 			}
-			GameObject cloth = Instantiate(pPrefab) as GameObject;
+			GameObject cloth = Instantiate(pPrefab);
 			cloth.name = pId;
 			cloth.transform.SetParent(transform, false);
 			CocoAssetData worn = new CocoAssetData();

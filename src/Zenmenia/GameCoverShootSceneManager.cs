@@ -117,7 +117,7 @@ namespace TabTale.Zenmenia
             dressController.mCharacterRootTrans.localPosition = Vector3.zero;
             dressController.mCharacterRootTrans.localEulerAngles = Vector3.zero;
 
-            mCharacterTrans.localPosition = new Vector3(0f, 0f, 0f);
+            mCharacterTrans.localPosition = Vector3.zero;
             mCharacterTrans.localEulerAngles = Vector3.zero;
             mCharacterTrans.localScale = Vector3.one;
             dressController.mCurCharacterController.MakeCharacterFaceToCamera(mMainCamera.transform);
@@ -208,8 +208,7 @@ namespace TabTale.Zenmenia
         }
 
         private Vector3 GetScreenToWorldPos(Camera pTargetCamera, Vector3 pScreenPos) {
-            Vector3 tWorldPos = pTargetCamera.ScreenToWorldPoint(pScreenPos);
-            return tWorldPos;
+            return pTargetCamera.ScreenToWorldPoint(pScreenPos);
         }
 
         private Vector3 GetWorldPos(Camera pCamera, Vector2 pScreenPos, float pZ) {

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
@@ -651,14 +650,11 @@ namespace TabTale.Zenmenia
         
             mPhotos = new Dictionary<PhotoIndex, CoverPhotoAttribute>();
 
-            CoverPhotoAttribute photoattr0 = new CoverPhotoAttribute( PhotoIndex.Photo0_ID );
-            mPhotos.Add(PhotoIndex.Photo0_ID, photoattr0);  
+            mPhotos.Add(PhotoIndex.Photo0_ID, new CoverPhotoAttribute( PhotoIndex.Photo0_ID ));  
 
-            CoverPhotoAttribute photoattr1 = new CoverPhotoAttribute( PhotoIndex.Photo1_ID );
-            mPhotos.Add(PhotoIndex.Photo1_ID, photoattr1);  
+            mPhotos.Add(PhotoIndex.Photo1_ID, new CoverPhotoAttribute( PhotoIndex.Photo1_ID ));  
 
-            CoverPhotoAttribute photoattr2 = new CoverPhotoAttribute( PhotoIndex.Photo2_ID );
-            mPhotos.Add(PhotoIndex.Photo2_ID, photoattr2);  
+            mPhotos.Add(PhotoIndex.Photo2_ID, new CoverPhotoAttribute( PhotoIndex.Photo2_ID ));  
         }
 
 
@@ -1370,8 +1366,7 @@ namespace TabTale.Zenmenia
 			
 			public string getTShowTpoesAniName(int pValue)
 			{
-				TPoesAniValue tempTPoesAniValue = (TPoesAniValue)(int)Enum.ToObject(typeof(TPoesAniValue), pValue);
-				return getTShowAniName(mTPosAniNames[tempTPoesAniValue]);
+				return getTShowAniName(mTPosAniNames[(TPoesAniValue)pValue]);
 			}
 			
 			public CocoDanceOneButtonClickData getDanceOneButtonData()

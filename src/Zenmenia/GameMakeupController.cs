@@ -71,12 +71,10 @@ namespace TabTale.Zenmenia
 			Vector3 tempTarget = mMakeupTarget.localScale;
 			mMakeupTarget.localScale = Vector3.one;
 			
-			Vector3 tempTargetPos = mMakeupTarget.localPosition;
 			mMakeupTarget.localPosition = new Vector3(0, 0.0021f, - 0.0007f);
 			
 			mMeshCollider = mMakeupTarget.gameObject.AddComponent<MeshCollider>();
 			
-			SkinnedMeshRenderer renderer = mMakeupTarget.GetComponent<SkinnedMeshRenderer>();
 			GameObject tempObj = Instantiate(Resources.Load("ModelPrefabs/head_mesh", typeof(GameObject))) as GameObject;
 			mMeshCollider.sharedMesh = tempObj.GetComponent<SkinnedMeshRenderer>().sharedMesh;
 			Destroy(tempObj);

@@ -219,8 +219,7 @@ namespace TabTale.Zenmenia
                 return;
             }
 
-            SkinnedMeshRenderer[] tempRenders = pTargetAssetData.targetSMRs;
-            foreach (var smr in tempRenders)
+            foreach (var smr in pTargetAssetData.targetSMRs)
             {
                 Material[] mats = smr.materials;
                 foreach (Material mat in mats)
@@ -284,9 +283,7 @@ namespace TabTale.Zenmenia
 
                 string androidPath = "/assetbundles_android";
 
-                string assetBundlePath = path + Application.streamingAssetsPath + androidPath + "/models/";
-
-                return assetBundlePath;
+                return path + Application.streamingAssetsPath + androidPath + "/models/";
             }
         }
 

@@ -385,8 +385,7 @@ namespace TabTale.Zenmenia
         private void SetDragToolParent(bool pStatus)
         {
             dragParentImage.enabled = pStatus;
-            Transform tmpParrent = !pStatus ? recordParentTrans : dragParentImage.transform;
-            transform.SetParent(tmpParrent);
+            transform.SetParent(!pStatus ? recordParentTrans : dragParentImage.transform);
         }
 
         private void ShowOrHideSpaPlateEvent(bool pIsShow, AssetCategoryType pCategoryType)

@@ -331,7 +331,7 @@ namespace TabTale.Zenmenia
 		}
 		void CategoryOverEvent(AssetCategoryType pTargetCategoryType)
 		{
-			GameObject pOverEffect = Instantiate(categoryOverEffectPrefab) as GameObject;
+			GameObject pOverEffect = Instantiate(categoryOverEffectPrefab);
 			List<AssetCategoryType> tSpecialCategoryType = new List<AssetCategoryType>();
 			float tScale = 1;
 			switch (pTargetCategoryType)

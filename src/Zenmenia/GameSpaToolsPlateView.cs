@@ -110,8 +110,7 @@ namespace TabTale.Zenmenia
                     break;
                 }
             }
-            pCurCategoryType = mTargetArray.Length > mNeedCheckIndex ? mTargetArray[mNeedCheckIndex] : 0;
-            return pCurCategoryType;
+            return mTargetArray.Length > mNeedCheckIndex ? mTargetArray[mNeedCheckIndex] : AssetCategoryType.None;
         }
     }
 }

@@ -500,7 +500,7 @@ namespace TabTale.Zenmenia
                 return;
             }
             mPause = true;
-            IModalHandle tModal = modalityManager.Add(new AppModalHandle("UIPrefabs/TShow_Pause_Prefab"), true);
+            modalityManager.Add(new AppModalHandle("UIPrefabs/TShow_Pause_Prefab"), true);
             Time.timeScale = 0;
         }
 
@@ -699,7 +699,7 @@ namespace TabTale.Zenmenia
         /// <param name="pName">P name.</param>
         public static GameObject AddChild(GameObject pParent,string pName = null,GameObject pPrefab = null)
         {
-            GameObject go=(pPrefab != null) ? GameObject.Instantiate(pPrefab) as GameObject : new GameObject();
+            GameObject go=(pPrefab != null) ? GameObject.Instantiate(pPrefab) : new GameObject();
             if (!string.IsNullOrEmpty(pName)) go.name = pName;
             if (pParent != null) {
                 Transform t = go.transform;
