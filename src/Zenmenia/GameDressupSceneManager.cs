@@ -152,7 +152,7 @@ namespace TabTale.Zenmenia
             else if (!animChanged)
             {
                 animChanged = true;
-                requestAnimSignal.Dispatch(characterController.selfCharacterName, -1);
+                requestAnimSignal.Dispatch(characterController.selfCharacterName, AnimEventType.ExitState);
             }
         }
 

@@ -167,7 +167,7 @@ namespace TabTale.Zenmenia
 				if(!gameData.listTipCategoryDatas.Contains(curCategoryType)){
 					showToolTipSignal.Dispatch(curCategoryType, true);					
 					gameData.isTipShow = true;
-					requestAnimSignal.Dispatch(characterController.selfCharacterName, -2);
+					requestAnimSignal.Dispatch(characterController.selfCharacterName, AnimEventType.ToCloseEyeAnimState);
 				}
 				break;
 
@@ -198,7 +198,7 @@ namespace TabTale.Zenmenia
 				}
 			}else if(!animChanged){
 				animChanged = true;
-				requestAnimSignal.Dispatch(characterController.selfCharacterName, -1);
+				requestAnimSignal.Dispatch(characterController.selfCharacterName, AnimEventType.ExitState);
 			}
 
 			if(Application.platform != RuntimePlatform.OSXEditor){

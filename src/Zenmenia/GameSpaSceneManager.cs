@@ -182,7 +182,7 @@ namespace TabTale.Zenmenia
 				if (!animChanged)
 				{
 					animChanged = true;
-					requestAnimSignal.Dispatch(characterController.selfCharacterName, -1);
+					requestAnimSignal.Dispatch(characterController.selfCharacterName, AnimEventType.ExitState);
 				}
 			}
 
