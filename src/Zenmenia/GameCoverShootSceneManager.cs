@@ -180,14 +180,14 @@ namespace TabTale.Zenmenia
         }
 
         IEnumerator showTPosAnis() {
-            int mTPosNum = 0;
+            int tPoseNum = 0;
 
             while (true) {
-                mTPosNum = UnityEngine.Random.Range(0, 4) + 1;
+                tPoseNum = UnityEngine.Random.Range(0, 4) + 1;
 
-                string tAniName = gameData.getTShowTpoesAniName (mTPosNum);
+                string tAniName = gameData.getTShowTpoesAniName (tPoseNum);
 
-                mAnimator.SetInteger("TPose", mTPosNum);
+                mAnimator.SetInteger("TPose", tPoseNum);
                 animatorInfo = mAnimator.GetCurrentAnimatorStateInfo(0);
                 while (!animatorInfo.IsName(tAniName))
                 {
@@ -196,8 +196,8 @@ namespace TabTale.Zenmenia
                 }
                 yield return new WaitForSeconds(animatorInfo.length);
 
-                mTPosNum = 0;
-                mAnimator.SetInteger("TPose", mTPosNum);
+                tPoseNum = 0;
+                mAnimator.SetInteger("TPose", tPoseNum);
                 yield return new WaitForSeconds(2f);
             }
         }

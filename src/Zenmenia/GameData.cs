@@ -998,12 +998,12 @@ namespace TabTale.Zenmenia
 					}
 					else
 					{
-						GameCharacterTypes types =  GameCharacterTypes.Ada;
-						while (types == GameCharacterTypes.Ada ||types == this.mCurRole)
+						GameCharacterTypes otherRole =  GameCharacterTypes.Ada;
+						while (otherRole == GameCharacterTypes.Ada ||otherRole == this.mCurRole)
 						{
-							types = (GameCharacterTypes)(UnityEngine.Random.Range(1, 5));
+							otherRole = (GameCharacterTypes)(UnityEngine.Random.Range(1, 5));
 						}
-						return types.ToString();
+						return otherRole.ToString();
 					}
 				}
 

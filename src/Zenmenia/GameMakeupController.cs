@@ -68,7 +68,7 @@ namespace TabTale.Zenmenia
 			temp.y = 0f;
 			mMakeupTarget.localEulerAngles = temp;
 			
-			Vector3 tempTarget = mMakeupTarget.localScale;
+			Vector3 savedScale = mMakeupTarget.localScale;
 			mMakeupTarget.localScale = Vector3.one;
 			
 			mMakeupTarget.localPosition = new Vector3(0, 0.0021f, - 0.0007f);
@@ -79,7 +79,7 @@ namespace TabTale.Zenmenia
 			mMeshCollider.sharedMesh = tempObj.GetComponent<SkinnedMeshRenderer>().sharedMesh;
 			Destroy(tempObj);
 
-			mMakeupTarget.localScale = tempTarget;
+			mMakeupTarget.localScale = savedScale;
 			mMakeupKit = new CocoMakeupPaintKit(mMakeupTarget.gameObject, pMaterialProperty);
 			
 			mCurrMakeupStepData = new MakeupStepData();

@@ -396,9 +396,9 @@ namespace TabTale.Zenmenia
 			}
 			yield return new WaitForSeconds (pDelayTime);
 			int tLength = danceTagUI.Length;
-			int temp = 0;
-			Vector3 tStaus = pStatus?new Vector3 (1.5f,1,1):Vector3.zero;
-			while (temp<tLength) {
+			int index = 0;
+			Vector3 tTargetScale = pStatus?new Vector3 (1.5f,1,1):Vector3.zero;
+			while (index<tLength) {
 				if (danceTagUI == null) {
 					yield break;
 				}
@@ -408,16 +408,16 @@ namespace TabTale.Zenmenia
 				if (!pStatus && mPlayStatus != MapSceneStatus.PlayAnim) {
 					yield break;
 				}
-				GameObject tText = danceTagUI [temp].text;
+				GameObject tText = danceTagUI [index].text;
 				if (tText != null) {
-					LeanTween.scale (tText, tStaus, 1).setEase (LeanTweenType.easeOutElastic);
+					LeanTween.scale (tText, tTargetScale, 1).setEase (LeanTweenType.easeOutElastic);
 				} 
-				GameObject tBackground = danceTagUI [temp].background;
+				GameObject tBackground = danceTagUI [index].background;
 				if (tBackground != null) {
-					LeanTween.scale (danceTagUI [temp].background, tStaus, 1).setEase (LeanTweenType.easeOutElastic);
+					LeanTween.scale (danceTagUI [index].background, tTargetScale, 1).setEase (LeanTweenType.easeOutElastic);
 				} 
 				yield return new WaitForSeconds (pDelayTime);
-				temp = temp + 1;
+				index = index + 1;
 			}
 		}
 

@@ -86,8 +86,8 @@ namespace TabTale.Zenmenia
 
         public GameCharacterController CreateNewCharaterTrans(string pCharacterName, DressPersonType pPersonType = DressPersonType.coco, int pIndex = 0)
         {
-            Transform boyTrans = (Instantiate(Resources.Load(mDollPrefabName, typeof(GameObject))) as GameObject).transform;
-            if (boyTrans == null)
+            Transform dollTrans = (Instantiate(Resources.Load(mDollPrefabName, typeof(GameObject))) as GameObject).transform;
+            if (dollTrans == null)
             {
                 Debug.LogError("Target Bone is NULL !!");
             }
@@ -95,32 +95,32 @@ namespace TabTale.Zenmenia
             Transform rootTrans = new GameObject("SceneRootTrans").transform;
             rootTrans.name = pCharacterName + "_Parent";
 
-            boyTrans.SetParent(rootTrans);
+            dollTrans.SetParent(rootTrans);
 
-            CapsuleCollider capsuleCollider = boyTrans.GetComponent<CapsuleCollider>();
+            CapsuleCollider capsuleCollider = dollTrans.GetComponent<CapsuleCollider>();
             if (capsuleCollider == null)
             {
-                capsuleCollider = boyTrans.gameObject.AddComponent<CapsuleCollider>();
+                capsuleCollider = dollTrans.gameObject.AddComponent<CapsuleCollider>();
             }
             capsuleCollider.isTrigger = true;
             capsuleCollider.center = Vector3.up * 0.032f;
             capsuleCollider.radius = 0.012f;
             capsuleCollider.height = 0.065f;
 
-            GameCharacterController tempCharacterController = boyTrans.GetComponent<GameCharacterController>();
+            GameCharacterController tempCharacterController = dollTrans.GetComponent<GameCharacterController>();
             if (tempCharacterController == null)
             {
-                tempCharacterController = boyTrans.gameObject.AddComponent<GameCharacterController>();
+                tempCharacterController = dollTrans.gameObject.AddComponent<GameCharacterController>();
             }
 
             CocoCharacterData tempData = new CocoCharacterData();
             tempData.targetPersonName = pCharacterName;
             tempData.targetPersonIndex = pIndex;
             tempData.targetPersonType = pPersonType;
-            tempData.targetBoneTrans = boyTrans;
+            tempData.targetBoneTrans = dollTrans;
 
             initCharacterSignal.Dispatch(tempData);
-            mCurCharacterTrans = boyTrans;
+            mCurCharacterTrans = dollTrans;
             AddCharacterController(pCharacterName, tempCharacterController);
             return tempCharacterController;
         }

@@ -13,7 +13,7 @@ namespace TabTale.Zenmenia
 
         private string shadowPrefab = "ModelPrefabs/doll_yinying";
 
-        private GameObject shadowTrans;
+        private GameObject shadowObj;
 
         public Transform shadowFlowTrans;
 
@@ -39,15 +39,15 @@ namespace TabTale.Zenmenia
         {
             if (shadowFlowTrans == null)
                 return;
-            if (shadowTrans == null)
+            if (shadowObj == null)
                 return;
 
             Vector3 pos = shadowFlowTrans.position;
-            shadowTrans.transform.position = pos;
-            pos = shadowTrans.transform.localPosition;
+            shadowObj.transform.position = pos;
+            pos = shadowObj.transform.localPosition;
             pos.y = 0;
             pos += offsetPos;
-            shadowTrans.transform.localPosition = pos;
+            shadowObj.transform.localPosition = pos;
         }
 
         void InitCharacterEvent(CocoCharacterData pTargetData)
@@ -59,10 +59,10 @@ namespace TabTale.Zenmenia
 
         void InitShodow()
         {
-            shadowTrans = (Instantiate(Resources.Load(shadowPrefab, typeof(GameObject))) as GameObject);
+            shadowObj = (Instantiate(Resources.Load(shadowPrefab, typeof(GameObject))) as GameObject);
 
-            shadowTrans.transform.SetParent(transform);
-            shadowTrans.transform.localScale = scale;
+            shadowObj.transform.SetParent(transform);
+            shadowObj.transform.localScale = scale;
             shadowFlowTrans = transform.Find("doll Spine");
         }
     }

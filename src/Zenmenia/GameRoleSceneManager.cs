@@ -248,7 +248,7 @@ namespace TabTale.Zenmenia
 			gameDelayLoadLevelSignal.Dispatch(false);
 		}
 
-		IEnumerator<WaitForEndOfFrame> CreateRole(int pIndex,System.Action fun)
+		IEnumerator<WaitForEndOfFrame> CreateRole(int pIndex,System.Action pOnCreated)
 		{
 			string pName = roleName[pIndex];
 			GameCharacterTypes pTypes = roleType[pIndex];
@@ -257,8 +257,8 @@ namespace TabTale.Zenmenia
 			tCharacterController.transform.parent.localPosition = new Vector3(pPosX, -2, 8);
 			tCharacterController.transform.parent.localScale = Vector3.one * 70;
 			tCharacterController.transform.parent.transform.LookAt(mainCamera.transform);
-			Vector3 tv3 = tCharacterController.transform.parent.transform.localEulerAngles;
-			tCharacterController.transform.parent.transform.localEulerAngles = new Vector3( 8, tv3.y, tv3.z );
+			Vector3 tEuler = tCharacterController.transform.parent.transform.localEulerAngles;
+			tCharacterController.transform.parent.transform.localEulerAngles = new Vector3( 8, tEuler.y, tEuler.z );
 			gameRoleSignal.Dispatch(pTypes, tCharacterController, false);
 			while (!tCharacterController.IsAllClothReady)
 			{
@@ -271,9 +271,9 @@ namespace TabTale.Zenmenia
 			GameRoleAnimControllerView tGameRoleAnimControllerView = tCharacterController.gameObject.AddComponent<GameRoleAnimControllerView>();
 			tGameRoleAnimControllerView.gameCharacterTypes = pTypes;
 			tGameRoleAnimControllerView.roleSelectEffect = roleSelectedEffect;
-			if(fun != null)
+			if(pOnCreated != null)
 			{
-				fun();
+				pOnCreated();
 			}
 		}
 	}

@@ -196,13 +196,13 @@ namespace TabTale.Zenmenia
 			}
 			if (Input.GetKeyDown(KeyCode.E))
 			{
-				var resultCategory = gameData.GameDesignDressInfos(GameCharacterTypes.Ada);
-				foreach (var itemCategoryType in resultCategory)
+				var dressIds = gameData.GameDesignDressInfos(GameCharacterTypes.Ada);
+				foreach (var itemId in dressIds)
 				{
-					var tagList  = itemConfigModel.GetAssetDataTags(itemCategoryType);
+					var tagList  = itemConfigModel.GetAssetDataTags(itemId);
 					foreach (string tag in tagList)
 					{
-						Debug.LogWarning(itemCategoryType + " --- " + tag);
+						Debug.LogWarning(itemId + " --- " + tag);
 					}
 				}
 				requestAnimSignal.Dispatch(dressController.mCurCharacterController.selfCharacterName, 5);

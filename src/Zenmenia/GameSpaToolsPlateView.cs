@@ -83,11 +83,11 @@ namespace TabTale.Zenmenia
             string pPrefabName = string.Empty;
             if (!dicSpaToolPrefabs.TryGetValue(targetCategoryType, out pPrefabName)) yield break;
             if (string.IsNullOrEmpty(pPrefabName)) yield break;
-            GameObject pToolPrefab = Instantiate(Resources.Load(pPrefabName, typeof(GameObject))) as GameObject;
-            pToolPrefab.transform.SetParent(transform);
-            pToolPrefab.layer = gameObject.layer;
-            pToolPrefab.transform.localScale = Vector3.one;
-            pToolPrefab.transform.localPosition = Vector3.zero;
+            GameObject tToolObj = Instantiate(Resources.Load(pPrefabName, typeof(GameObject))) as GameObject;
+            tToolObj.transform.SetParent(transform);
+            tToolObj.layer = gameObject.layer;
+            tToolObj.transform.localScale = Vector3.one;
+            tToolObj.transform.localPosition = Vector3.zero;
             LeanTween.moveLocal(gameObject, showPos, 0.2f);
             yield break;
         }

@@ -381,14 +381,14 @@ namespace TabTale.Zenmenia
             mMainCamera.transform.parent = tObj.transform;
             tObj.transform.localPosition = mCharacterTrans.localPosition;
             tObj.transform.localEulerAngles = mCharacterTrans.localEulerAngles;
-            Transform tCameraTPosFocusPos = GameObject.FindWithTag("TShowCameraErrorPos").transform;
-            Transform tCameraTPosFocusTrans = GameObject.FindWithTag("TShowCameraErrorFous").transform;
+            Transform tCameraErrorFocusPos = GameObject.FindWithTag("TShowCameraErrorPos").transform;
+            Transform tCameraErrorFocusTrans = GameObject.FindWithTag("TShowCameraErrorFous").transform;
             mCameraErrorAni.Play();
             while (mCameraErrorAni.isPlaying)
             {
-                mMainCamera.transform.localPosition = tCameraTPosFocusPos.localPosition;
-                tCameraTPosFocusTrans.localPosition += mCharacterTrans.localPosition;
-                mMainCamera.transform.LookAt(tCameraTPosFocusTrans);
+                mMainCamera.transform.localPosition = tCameraErrorFocusPos.localPosition;
+                tCameraErrorFocusTrans.localPosition += mCharacterTrans.localPosition;
+                mMainCamera.transform.LookAt(tCameraErrorFocusTrans);
                 yield return new WaitForEndOfFrame();
             }
             mMainCamera.transform.parent = null;
@@ -545,8 +545,8 @@ namespace TabTale.Zenmenia
                 }
                 else
                 {
-                    GameObject tOneClickObj = AddChild(mDancePositionObj, null, mDanceDobbleButtonPrefab);
-                    DanceSceneDoubleButton tButton = tOneClickObj.GetComponent<DanceSceneDoubleButton>();
+                    GameObject tDoubleClickObj = AddChild(mDancePositionObj, null, mDanceDobbleButtonPrefab);
+                    DanceSceneDoubleButton tButton = tDoubleClickObj.GetComponent<DanceSceneDoubleButton>();
                     tButton.Init();
                     tButton.setButtonPosition(gameData.getDanceTwoButtonData(), true, ScoreObj.transform.position);
                 }
@@ -565,8 +565,8 @@ namespace TabTale.Zenmenia
         {
             while (mIsShowTpos)
             {
-                GameObject tOneClickObj = AddChild(mDancePositionObj, null, mDanceCameraButtonPrefab);
-                DanceSceneCameraButton tButton = tOneClickObj.GetComponent<DanceSceneCameraButton>();
+                GameObject tCameraButtonObj = AddChild(mDancePositionObj, null, mDanceCameraButtonPrefab);
+                DanceSceneCameraButton tButton = tCameraButtonObj.GetComponent<DanceSceneCameraButton>();
                 tButton.Init();
                 tButton.SetButtonPosition(gameData.getDanceOneButtonData(), true, ScoreObj.transform.position);
                 yield return new WaitForSeconds(3f);
