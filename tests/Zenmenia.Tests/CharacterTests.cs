@@ -146,7 +146,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void G4_RoleScene_RolesDressedAndPosed_ATapSelectsOnce_DragTurnsBack()
+		public void RoleScene_RolesDressedAndPosed_ATapSelectsOnce_DragTurnsBack()
 		{
 			using var host = new TestHost(Art);
 			EngineHost.SceneFiller = Fill;
@@ -198,7 +198,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void G5_DressingRooms_TapsOpenCategories_GesturesMoveWithinLimits_LeavingSaves()
+		public void DressingRooms_TapsOpenCategories_GesturesMoveWithinLimits_LeavingSaves()
 		{
 			using var host = new TestHost(Art);
 			EngineHost.SceneFiller = Fill;
@@ -277,7 +277,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void G14_DressController_KeepsTheMainCharacter_ColoursTheCategory_KeepsARegistry()
+		public void DressController_KeepsTheMainCharacter_ColoursTheCategory_KeepsARegistry()
 		{
 			using var host = new TestHost(Art);
 			var dress = host.Get<GamePlayerDressController>();

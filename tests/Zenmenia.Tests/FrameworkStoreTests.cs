@@ -21,7 +21,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void F1_BillingEventsBecomeSignals()
+		public void BillingEventsBecomeSignals()
 		{
 			using var host = new TestHost();
 			AddProduct(host, "noads", 1.99m);
@@ -50,7 +50,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void F2_BuyInAppItemGoesToTheStore()
+		public void BuyInAppItemGoesToTheStore()
 		{
 			using var host = new TestHost();
 			AddProduct(host, "dress", 0.99m);
@@ -72,7 +72,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void F3_PurchasedItemsWithoutCostsAreGranted()
+		public void PurchasedItemsWithoutCostsAreGranted()
 		{
 			using var host = new TestHost();
 			var free = AddProduct(host, "hair", 0.99m);
@@ -92,7 +92,7 @@ namespace Zenmenia.Tests
 		[Theory]
 		[InlineData(true)]
 		[InlineData(false)]
-		public void F4_NoAdsPurchaseHidesTheBanner(bool noAdsIap)
+		public void NoAdsPurchaseHidesTheBanner(bool noAdsIap)
 		{
 			using var host = new TestHost();
 			host.Get<PurchasedItemSignal>().Dispatch(AddProduct(host, "noads", 2.99m, noAdsIap));
@@ -102,7 +102,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void F5_RestoreSetsTheRestoredFlag()
+		public void RestoreSetsTheRestoredFlag()
 		{
 			using var host = new TestHost();
 			var restored = new List<bool>();
@@ -120,7 +120,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void F6_PurchaseIsReportedToAnalyticsAndAppsFlyer()
+		public void PurchaseIsReportedToAnalyticsAndAppsFlyer()
 		{
 			using var host = new TestHost();
 			var cheap = AddProduct(host, "lipstick", 0.99m);

@@ -27,7 +27,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void F7_CurrencyChangesAreReported()
+		public void CurrencyChangesAreReported()
 		{
 			using var host = new TestHost();
 			var sink = (PlatformAnalytics)host.Get<IAnalyticsService>();
@@ -39,7 +39,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void F8_AnalyticsServiceReachesEveryProviderInOrder()
+		public void AnalyticsServiceReachesEveryProviderInOrder()
 		{
 			using var host = new TestHost();
 			var analytics = host.Get<AnalyticsService>();
@@ -72,7 +72,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void F9_SocialCommandsReachTheSocialService()
+		public void SocialCommandsReachTheSocialService()
 		{
 			using var host = new TestHost();
 			host.Get<ShowAchievementsSignal>().Dispatch();
@@ -90,7 +90,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void F10_VibratesWhenTheSettingIsOn()
+		public void VibratesWhenTheSettingIsOn()
 		{
 			using var host = new TestHost();
 			int before = Handheld.vibrations;
@@ -102,7 +102,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void F11_InitDoneAndPause()
+		public void InitDoneAndPause()
 		{
 			using var host = new TestHost();
 			GameApplication app = GameApplication.Instance;
@@ -118,7 +118,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void F12_RealtimeMessagesReadBack()
+		public void RealtimeMessagesReadBack()
 		{
 			using var host = new TestHost();
 			byte[] data = new ReadyDto { level = 7 }.Serialize();
@@ -140,7 +140,7 @@ namespace Zenmenia.Tests
 		[InlineData(RuntimePlatform.Android, "google")]
 		[InlineData(RuntimePlatform.IPhonePlayer, "ios")]
 		[InlineData(RuntimePlatform.OSXEditor, "ios")]
-		public void F13_StoreTypes(RuntimePlatform platform, string store)
+		public void StoreTypes(RuntimePlatform platform, string store)
 		{
 			using var host = new TestHost();
 			RuntimePlatform before = Application.platform;
@@ -158,7 +158,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void F14_ElementListsMergeByKeyAndType()
+		public void ElementListsMergeByKeyAndType()
 		{
 			using var host = new TestHost();
 			var list = new List<GameElementData>();
@@ -176,7 +176,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void F15_AssetDataClonesAndPrints()
+		public void AssetDataClonesAndPrints()
 		{
 			using var host = new TestHost();
 			var asset = new AssetData("a1", AssetType.Texture, "url");
@@ -189,7 +189,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void F16_RoutineRunnerRunsOnTheContextView()
+		public void RoutineRunnerRunsOnTheContextView()
 		{
 			using var host = new TestHost();
 			var steps = new List<int>();
@@ -208,7 +208,7 @@ namespace Zenmenia.Tests
 			Assert.Equal(2, steps.Count);
 		}
 			[Fact]
-		public void F17_MapTexturesScrollAndWrap()
+		public void MapTexturesScrollAndWrap()
 		{
 			using var host = new TestHost();
 			var spa = new GameObject("spa").AddComponent<MapSpaUVAnimation>();

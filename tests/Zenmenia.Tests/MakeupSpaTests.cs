@@ -75,7 +75,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void G6_Makeup_CategoriesMoveCameraShowTipsOnceScoreAndLeave()
+		public void Makeup_CategoriesMoveCameraShowTipsOnceScoreAndLeave()
 		{
 			using var host = MakeupHost();
 			var data = host.Get<GameData>();
@@ -136,7 +136,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void G14_MakeupController_PaintsWhereTheScreenPointHitsTheFaceAndResets()
+		public void MakeupController_PaintsWhereTheScreenPointHitsTheFaceAndResets()
 		{
 			using var host = MakeupHost();
 			var mk = host.Get<GameMakeupController>();
@@ -264,7 +264,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void G7_Spa_SecondCharacterToolsPaintPopPimplesScoreAndNextCategory()
+		public void Spa_SecondCharacterToolsPaintPopPimplesScoreAndNextCategory()
 		{
 			using var host = SpaHost();
 			var data = host.Get<GameData>();

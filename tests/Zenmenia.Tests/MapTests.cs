@@ -113,7 +113,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void G2_EnteringDressesOncePlaysTheAnimationOfTheSceneLeftAndRunsTheFirstPlayMessages()
+		public void EnteringDressesOncePlaysTheAnimationOfTheSceneLeftAndRunsTheFirstPlayMessages()
 		{
 			using var host = Enter();
 			var data = host.Get<GameData>();
@@ -149,7 +149,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void G2_TapsLoadABuildingsSceneOrOpenTheStore()
+		public void TapsLoadABuildingsSceneOrOpenTheStore()
 		{
 			using var host = Played(h => StoreTests.RegisterStore());
 			var data = host.Get<GameData>();
@@ -180,7 +180,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void G2_DragAndPinchMoveTheCameraWithinBoundsAndItEasesBack()
+		public void DragAndPinchMoveTheCameraWithinBoundsAndItEasesBack()
 		{
 			using var host = Played();
 			UntilPlay(host);
@@ -221,7 +221,7 @@ namespace Zenmenia.Tests
 		[InlineData(false, false, PhoneMsgType.Idle)]
 		[InlineData(true, false, PhoneMsgType.DailyInviation)]
 		[InlineData(true, true, PhoneMsgType.Idle)]
-		public void G2_TenIdleSecondsGiveTheIdleMessageOrTheDailyInvitation(bool showLocked, bool invited, PhoneMsgType message)
+		public void TenIdleSecondsGiveTheIdleMessageOrTheDailyInvitation(bool showLocked, bool invited, PhoneMsgType message)
 		{
 			using var host = Played(h =>
 			{
@@ -247,7 +247,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void G2_RateUsAfterThreeScenesOrTheSecondShow()
+		public void RateUsAfterThreeScenesOrTheSecondShow()
 		{
 			using var host = Played();
 			var data = host.Get<GameData>();
@@ -270,7 +270,7 @@ namespace Zenmenia.Tests
 		[Theory]
 		[InlineData(true)]
 		[InlineData(false)]
-		public void G3_TheDailyTimerCountsDownWhileTheShowIsLocked(bool locked)
+		public void TheDailyTimerCountsDownWhileTheShowIsLocked(bool locked)
 		{
 			using var host = Played(h => { if (locked) h.Get<GameMainController>().SetNextDailyTime(); });
 			var main = host.Get<GameMainController>();
@@ -299,7 +299,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void G3_TheShieldMaskCoversTheDialogCanvas()
+		public void TheShieldMaskCoversTheDialogCanvas()
 		{
 			using var host = new TestHost();
 			var scene = new GameObject("Scene");
@@ -321,7 +321,7 @@ namespace Zenmenia.Tests
 		[InlineData(RuntimePlatform.Android, "fr_FR", SystemLanguage.Japanese, "language_en")]
 		[InlineData(RuntimePlatform.LinuxPlayer, "ja_JP", SystemLanguage.Russian, "language_ru")]
 		[InlineData(RuntimePlatform.IPhonePlayer, "en_US", SystemLanguage.Chinese, "language_zh_hans")]
-		public void G11_TheLanguageFromThePlatform(RuntimePlatform platform, string android, SystemLanguage system, string language)
+		public void TheLanguageFromThePlatform(RuntimePlatform platform, string android, SystemLanguage system, string language)
 		{
 			try
 			{
@@ -341,7 +341,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void G11_RecordsFlurryEventsAndCameraReversal()
+		public void RecordsFlurryEventsAndCameraReversal()
 		{
 			string dataPath;
 			using (var host = new TestHost())

@@ -139,7 +139,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void G8_FashionShow_WalkParagraphsTPoseOrErrorWinPauseLeaveAndALockedVisit()
+		public void FashionShow_WalkParagraphsTPoseOrErrorWinPauseLeaveAndALockedVisit()
 		{
 			using var host = new TestHost(() => UnityEngine.Random.source = new System.Random(5));
 			GameTShowSceneManager show = null;
@@ -251,7 +251,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void G9_CoverShoot_ThreeShotsSavedAsPngCoverPhotos()
+		public void CoverShoot_ThreeShotsSavedAsPngCoverPhotos()
 		{
 			using var host = new TestHost(() => Application.temporaryCachePath = Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "cache")).FullName);
 			GameCameraPhotoButtonView button = null;

@@ -10,7 +10,7 @@ namespace Zenmenia.Tests
 	public class StartTests
 	{
 		[Fact]
-		public void G1_NewInstallHoldsInterstitialsBackAndARecordedRoleBecomesCurrent()
+		public void NewInstallHoldsInterstitialsBackAndARecordedRoleBecomesCurrent()
 		{
 			string dataPath;
 			using (var host = new TestHost())
@@ -35,7 +35,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void G1_OnAndroidTheRestoreWaitsForAConnectionAndGrantsWhatTheStoreOwns()
+		public void OnAndroidTheRestoreWaitsForAConnectionAndGrantsWhatTheStoreOwns()
 		{
 			using var host = new TestHost(() =>
 			{

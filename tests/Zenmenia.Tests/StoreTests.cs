@@ -93,7 +93,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void G10_StoreButtonsShowPricesBuyThroughTheStoreAndUnlockOnPayment()
+		public void StoreButtonsShowPricesBuyThroughTheStoreAndUnlockOnPayment()
 		{
 			using var host = HostWithStore();
 			GameObject store = OpenStore(host);
@@ -155,7 +155,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void G10_MiniStoreShowsItsSceneProductAndTheFullVersionOpensTheStoreAndCloses()
+		public void MiniStoreShowsItsSceneProductAndTheFullVersionOpensTheStoreAndCloses()
 		{
 			using var host = HostWithStore();
 			var inventory = host.Get<InventoryStateModel>();
@@ -189,7 +189,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void G10_WithoutAConnectionTheNoConnectionPopupShowsAndNothingIsBought()
+		public void WithoutAConnectionTheNoConnectionPopupShowsAndNothingIsBought()
 		{
 			using var host = HostWithStore(() => Application.internetReachability = NetworkReachability.NotReachable);
 			GameObject store = OpenStore(host);
@@ -205,7 +205,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void G10_OwnedProductsShowUnlockedAndAreNotBoughtAgain()
+		public void OwnedProductsShowUnlockedAndAreNotBoughtAgain()
 		{
 			using var host = HostWithStore();
 			var billing = (PlatformBilling)host.Get<IBillingService>();
@@ -223,7 +223,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void G10_ABoughtConsumableKeepsItsPrice()
+		public void ABoughtConsumableKeepsItsPrice()
 		{
 			using var host = HostWithStore();
 			host.Get<IAPConfigModel>().GetIAP(Id(host, GameProductId.NoAds)).consumable = true;
@@ -239,7 +239,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void G10_DebugTestButtonStepsAndTheHiddenGodButtonCannotBeTapped()
+		public void DebugTestButtonStepsAndTheHiddenGodButtonCannotBeTapped()
 		{
 			using var host = new TestHost();
 			var inventory = host.Get<InventoryStateModel>();

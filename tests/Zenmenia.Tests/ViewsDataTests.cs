@@ -11,7 +11,7 @@ namespace Zenmenia.Tests
 	public class ViewsDataTests
 	{
 		[Fact]
-		public void G12_SmallViews_SwitchFlurryBackButtonSoundAndConfig()
+		public void SmallViews_SwitchFlurryBackButtonSoundAndConfig()
 		{
 			using var host = new TestHost();
 			host.Get<GameData>().currentSceneId = GameSceneId.Spa;
@@ -73,7 +73,7 @@ namespace Zenmenia.Tests
 		}
 
 		[Fact]
-		public void G13_GameData_StageRotationProductsMiniStoreScoresMessagesAndRoles()
+		public void GameData_StageRotationProductsMiniStoreScoresMessagesAndRoles()
 		{
 			using var host = new TestHost(() => UnityEngine.Random.source = new System.Random(7));
 			var data = host.Get<GameData>();
